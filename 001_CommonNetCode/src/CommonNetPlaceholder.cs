@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty class holding no members, so it provides no behaviour.
+/// </summary>
+public class CommonNetPlaceholder
+{
+}

@@ -1,0 +1,20 @@
+namespace DatabaseLibrary.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class EmailContentUpdate : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(EmailContentUpdate));
+        string IMigrationMetadata.Id {
+            get { return "202312181309182_EmailContentUpdate"; }
+        }
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.Data.Entity.Migrations;
+    
+    public partial class MasterlinkStatusMessage3 : DbMigration
+    {
+        /// <summary>
+        /// Changes no schema; applying it only records its Id as applied.
+        /// </summary>
+        public override void Up()
+        {
+        }
+        
+        public override void Down()
+        {
+        }
+    }
+    
+}

@@ -1,0 +1,24 @@
+namespace DatabaseLibrary.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class RawdataUploadSensortagType : IMigrationMetadata {
+        
+        private readonly ResourceManager Resources = new ResourceManager(typeof(RawdataUploadSensortagType));
+        
+        string IMigrationMetadata.Id {
+            get { return "202310240911006_RawdataUploadSensortagType"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class _05062023_empty : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(_05062023_empty));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202306051022145_05-06-2023_empty"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

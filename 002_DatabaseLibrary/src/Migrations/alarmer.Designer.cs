@@ -1,0 +1,28 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class alarmer : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(alarmer));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202311290924405_alarmer"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.Data.Entity.Migrations;
+    
+    public partial class empty_welbevio_4 : DbMigration
+    {
+        /// <summary>
+        /// No schema change; applying this only marks the migration as applied.
+        /// </summary>
+        public override void Up()
+        {
+        }
+
+        public override void Down()
+        {
+        }
+    }
+}

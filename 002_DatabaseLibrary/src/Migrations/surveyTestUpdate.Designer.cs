@@ -1,0 +1,28 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class surveyTestUpdate : DbMigration, IMigrationMetadata
+    {
+        string IMigrationMetadata.Id
+        {
+            get { return "202306060727525_surveyTestUpdate"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+        
+        readonly ResourceManager Resources = new ResourceManager(typeof(surveyTestUpdate));
+    }
+}

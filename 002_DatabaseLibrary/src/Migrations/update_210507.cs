@@ -1,0 +1,18 @@
+namespace DatabaseLibrary.Migrations
+{
+    using System.Data.Entity.Migrations;
+    
+    public partial class update_210507 : DbMigration
+    {
+        /// <summary>
+        /// No schema change; applying this only records the migration as applied.
+        /// </summary>
+        public override void Up()
+        {
+        }
+        
+        public override void Down()
+        {
+        }
+    }
+}
