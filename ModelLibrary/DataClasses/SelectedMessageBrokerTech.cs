@@ -1,0 +1,11 @@
+namespace ModelLibrary.DataClasses
+{
+    /// <summary>
+    /// The message broker that MsgBrokerSender and MsgBrokerReceiver use.
+    /// </summary>
+    public enum SelectedMessageBrokerTech
+    {
+        RabbitMq,
+        AzureServiceBus
+    }
+}
