@@ -30,6 +30,11 @@ namespace MspBinaryHandler
         List<ReceivedMsg> DecodeReceivedBinMsg(List<Byte> receivedBytes, int socketIndex, string masterlink, DetectedErrorDelegate detectedError);
 
         /// <summary>
+        /// as above, for data that did not come over a socket; errors go to the delegate given when the handler was created
+        /// </summary>
+        List<ReceivedMsg> DecodeReceivedBinMsg(List<Byte> receivedBytes);
+
+        /// <summary>
         /// formats a hmchead object and a data object into a string with readable format
         /// </summary>
         /// <param name="hmcHead">hmc head object - this is always part of the output, it defines the type of data object it is</param>

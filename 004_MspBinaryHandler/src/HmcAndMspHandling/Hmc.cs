@@ -413,6 +413,9 @@ namespace MspBinaryHandler.HmcAndMspHandling
                     // Not received
                     break;
             }
+            // The header is serialized again so the checksum input holds the len set above, as
+            // the receiver's header does.
+            mspHmcData = CastingHelper.Serialize(hmcHead);
             // The checksum input is the serialized header followed by the payload, if there is
             // one.
             byte[] mspData = null;

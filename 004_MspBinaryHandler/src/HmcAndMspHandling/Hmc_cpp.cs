@@ -1,5 +1,3 @@
-using DatabaseLibrary;
-using DatabaseLibrary.Models;
 using ModelLibrary.BinaryHandlerModels;
 using System;
 using System.Collections.Generic;
