@@ -1,0 +1,7 @@
+namespace ModelLibrary.Interfaces
+{
+    public enum AlarmsToCheckEnum
+    {
+        SensortagAlarms,
+    }
+}

@@ -1,0 +1,10 @@
+namespace ModelLibrary.Interfaces
+{
+    /// <summary>
+    /// Sensor kind of a pipeline tag data row.
+    /// </summary>
+    public enum Sensortype
+    {
+        Probe,
+    }
+}

@@ -1,0 +1,7 @@
+namespace ModelLibrary.Models
+{
+    public enum FileTypeForRecalculation
+    {
+        Tmp1,
+    }
+}

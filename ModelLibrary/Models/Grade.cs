@@ -1,0 +1,7 @@
+namespace ModelLibrary.Models
+{
+    public enum Grade
+    {
+        Blue_Note_Medium,
+    }
+}

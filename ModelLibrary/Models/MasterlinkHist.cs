@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using ModelLibrary.Interfaces;
+
+namespace ModelLibrary.Models
+{
+    /// <summary>
+    /// A row of dbo.MasterlinkHists.
+    /// </summary>
+    public class MasterlinkHist
+    {
+        public int MasterlinkHistId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModelLibrary.Models
+{
+    public enum Reason
+    {
+        Server,
+        Emailed,
+        Sent,
+    }
+}

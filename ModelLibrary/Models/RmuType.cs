@@ -1,0 +1,7 @@
+namespace ModelLibrary.Models
+{
+    public enum RmuType
+    {
+        Masterlink,
+    }
+}

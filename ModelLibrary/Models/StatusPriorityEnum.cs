@@ -1,0 +1,8 @@
+namespace ModelLibrary.Models
+{
+    public enum StatusPriorityEnum
+    {
+        Neutral_Normal,
+        Error,
+    }
+}
