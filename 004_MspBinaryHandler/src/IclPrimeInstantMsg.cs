@@ -1,4 +1,3 @@
-using DatabaseLibrary.Database;
 using ModelLibrary.BinaryHandlerModels;
 
 namespace MspBinaryHandler

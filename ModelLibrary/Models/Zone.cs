@@ -15,9 +15,14 @@ namespace ModelLibrary.Models
         public int CustomerId { get; set; }
         public DateTime CreationDate { get; set; }
         public DateTime CreationTime { get; set; }
-        public string ZoneName { get; set; }
-        [NotMapped]
+        /// <summary>
+        /// The zone's name, kept in the column ZoneName; the data layer queries it as Name
+        /// (Repository.GetZone, ValidateZone, AddZone).
+        /// </summary>
+        [Column("ZoneName")]
         public string Name { get; set; }
+        [NotMapped]
+        public string ZoneName { get { return Name; } set { Name = value; } }
 
         public virtual Customer Customer { get; set; }
     }

@@ -13,9 +13,9 @@ namespace DatabaseLibrary.Helpers
         /// <summary>
         /// Records a history row and, for warning, error, EWI and message types, copies a shortened
         /// description and the received time onto the socket's latest-event row. Info only stores
-        /// the history row.
+        /// the history row. Returns the shortened description (null when the history has none).
         /// </summary>
-        public static void AddHistoryAndInfoToStatus(StatusInfoType statusInfoType, IEFDbContext eFDbContext, History history, MasterlinkSocket masterlinkSocket)
+        public static string AddHistoryAndInfoToStatus(StatusInfoType statusInfoType, IEFDbContext eFDbContext, History history, MasterlinkSocket masterlinkSocket)
         {
             HistoryLatestEvent historyLatestEvent = null;
             if (masterlinkSocket.HistoryLatestEventId != null)
@@ -92,6 +92,7 @@ namespace DatabaseLibrary.Helpers
             // tracked by the same context.
             eFDbContext.Historys.Add(history);
             eFDbContext.SaveChanges();
+            return description;
         }
         
     }

@@ -601,7 +601,7 @@ namespace DatabaseLibrary.Repositories
         public Tag GetTag(int id)
         {
 
-            return GetTag(null, id);
+            return GetTag((IEFDbContext)null, id);
         }
 
 
@@ -696,6 +696,72 @@ namespace DatabaseLibrary.Repositories
                 {
                     Reload(eFDbContext, ret);
 
+                }
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// One row per probe in each tag of the customer's pipelines, and one row without a sensor
+        /// (SensorId 0) for a tag that holds no probe; ordered by pipeline, tag and serial number.
+        /// PipelineTagId is the tag's id, the position is the tag's, and ShowUntag is set for a
+        /// probe that sits in a real tag rather than in the not-defined tag. A null customer gives
+        /// null.
+        /// </summary>
+        public List<global::DatabaseLibrary.DataClasses.PipelineTagDataClass> GetAllPipelineTagDataClass(Customer customer)
+        {
+            if (customer == null)
+            {
+                return null;
+            }
+
+            var ret = new List<global::DatabaseLibrary.DataClasses.PipelineTagDataClass>();
+            using (EFDbContext eFDbContext = new EFDbContext())
+            {
+                var pipelineTags = eFDbContext.Pipelines.SelectMany(pip => eFDbContext.Tags, (pip, tag) => new { pip, tag })
+                    .Where(t => t.pip.CustomerId == customer.CustomerId && t.tag.PipelineId == t.pip.PipelineId)
+                    .OrderBy(t => t.pip.Name)
+                    .ThenBy(t => t.tag.Name)
+                    .ToList();
+                List<Zone> zones = eFDbContext.Zones.Where(z => z.CustomerId == customer.CustomerId).ToList();
+                List<Probe> probes = eFDbContext.Probes.Where(p => p.Tag.Pipeline.CustomerId == customer.CustomerId).OrderBy(p => p.SerialNo).ToList();
+
+                foreach (var pipelineTag in pipelineTags)
+                {
+                    Tag tag = pipelineTag.tag;
+                    Position position = tag.PositionId == null ? null : eFDbContext.Positions.Find(tag.PositionId.Value);
+                    Zone zone = zones.Where(z => z.ZoneId == tag.ZoneId).FirstOrDefault();
+                    bool isNotDefTag = pipelineTag.pip.Name == Helper.DeFaultPipelineTag && tag.Name == Helper.DeFaultPipelineTag;
+
+                    List<Probe> probesInTag = probes.Where(p => p.TagId == tag.TagId).ToList();
+                    if (probesInTag.Count == 0)
+                    {
+                        // A tag without a probe still gets its row.
+                        probesInTag.Add(null);
+                    }
+
+                    foreach (Probe probe in probesInTag)
+                    {
+                        ret.Add(new global::DatabaseLibrary.DataClasses.PipelineTagDataClass()
+                        {
+                            PipelineTagId = tag.TagId,
+                            PipelineId = pipelineTag.pip.PipelineId,
+                            PipeLine = pipelineTag.pip.Name,
+                            TagId = tag.TagId,
+                            Tag = tag.Name,
+                            ZoneId = zone != null ? zone.ZoneId : 0,
+                            Zone = zone != null ? zone.Name : null,
+                            ChainagePosition = tag.ChainagePosition,
+                            Latitude1 = position != null ? (double?)position.Latitude : null,
+                            Longitude1 = position != null ? (double?)position.Longitude : null,
+                            SensorId = probe != null ? probe.ProbeId : 0,
+                            SensorSN = probe != null ? probe.SerialNo : null,
+                            SensorTagComment = probe != null ? probe.SensorTagComment : null,
+                            ShowUntag = probe != null && !isNotDefTag,
+                            MySensortype = global::ModelLibrary.Interfaces.Sensortype.Probe,
+                            SensortypeAsString = global::ModelLibrary.Interfaces.Sensortype.Probe.ToString()
+                        });
+                    }
                 }
             }
             return ret;

@@ -575,5 +575,181 @@ namespace DatabaseLibrary.Repositories
                 eFDbContext.SaveChanges();
             }
         }
+
+        /// <summary>
+        /// The customer's probe with this serial number, or null. Same context rule as GetPipeline:
+        /// with a context the probe stays tracked by it, without one it comes back detached.
+        /// </summary>
+        public Probe GetProbe(IEFDbContext eFDbContext, int customerId, string serialNumber)
+        {
+            if (eFDbContext == null)
+            {
+                using (EFDbContext context = new EFDbContext())
+                {
+                    return context.Probes.Where(p => p.CustomerId == customerId && p.SerialNo == serialNumber).FirstOrDefault();
+                }
+            }
+            return eFDbContext.Probes.Where(p => p.CustomerId == customerId && p.SerialNo == serialNumber).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// All probes in the customer's pipelines, as GetAllProbesAsync finds them. A null customer
+        /// gives null.
+        /// </summary>
+        public List<Probe> GetAllProbes(Customer myCustomer)
+        {
+            if (myCustomer == null)
+            {
+                return null;
+            }
+            using (var eFDbContext = new EFDbContext())
+            {
+                return eFDbContext.Probes.Where(p => p.Tag.Pipeline.CustomerId == myCustomer.CustomerId).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Another probe of the customer with the same serial number as the given probe (the probe
+        /// itself excluded), or null when there is none.
+        /// </summary>
+        public Probe GetProbeWithSameSerialN(int customerId, Probe probe)
+        {
+            if (probe == null)
+            {
+                return null;
+            }
+            using (var eFDbContext = new EFDbContext())
+            {
+                return eFDbContext.Probes.Where(p => p.CustomerId == customerId && p.SerialNo == probe.SerialNo && p.ProbeId != probe.ProbeId).FirstOrDefault();
+            }
+        }
+
+        /// <summary>
+        /// The probes placed in the customer's not-defined tag (the tag named DeFaultPipelineTag in
+        /// the pipeline of that name), ordered by serial number. Nothing is created: without that
+        /// tag the list is empty. A null customer gives null.
+        /// </summary>
+        public List<Probe> GetAllProbesFromNotDefTag(Customer myCustomer)
+        {
+            if (myCustomer == null)
+            {
+                return null;
+            }
+            Tag notDefTag = GetTag(myCustomer.CustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<Probe>();
+            }
+            return GetAllProbes(notDefTag.TagId).OrderBy(p => p.SerialNo).ToList();
+        }
+
+        /// <summary>
+        /// The probe with serial number selectedProbe in the customer's not-defined tag, or null
+        /// when it is not there.
+        /// </summary>
+        public Probe GetProbeFromNotDefList(int CustomerId, string selectedProbe)
+        {
+            Tag notDefTag = GetTag(CustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return null;
+            }
+            using (var eFDbContext = new EFDbContext())
+            {
+                return eFDbContext.Probes.Where(p => p.TagId == notDefTag.TagId && p.SerialNo == selectedProbe).FirstOrDefault();
+            }
+        }
+
+        /// <summary>
+        /// The customer's probes (as GetAllProbes finds them) each paired with the certificate it
+        /// references, ordered by serial number. A probe whose certificate is missing is left out;
+        /// a null customer gives null.
+        /// </summary>
+        public List<global::ModelLibrary.SensorTagAndCertificate.ProbeAndCertificate> GetAllProbeAndCertificates(Customer myCustomer)
+        {
+            if (myCustomer == null)
+            {
+                return null;
+            }
+            using (var eFDbContext = new EFDbContext())
+            {
+                // JOIN on ProbeCertificateId
+                var pairs = eFDbContext.Probes
+                    .Where(p => p.Tag.Pipeline.CustomerId == myCustomer.CustomerId)
+                    .SelectMany(pr => eFDbContext.ProbeCertificates, (pr, cer) => new { pr, cer })
+                    .Where(h => h.cer.ProbeCertificateId == h.pr.ProbeCertificateId)
+                    .OrderBy(h => h.pr.SerialNo)
+                    .ToList();
+
+                return pairs.Select(h => new global::ModelLibrary.SensorTagAndCertificate.ProbeAndCertificate(h.pr, h.cer)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Reads the six statistics rows and the alarm row the probe refers to. When a reference is
+        /// missing, the rows are first created as a newly stored probe gets them
+        /// (HandleCalculatedDataReference) and the new ids are copied onto the given probe. A row
+        /// that still cannot be found comes back as null; a null probe gives all nulls.
+        /// </summary>
+        public void GetCalculatedDataForProbe(Probe probe, out CalculatedDataForProbe c0, out CalculatedDataForProbe c7, out CalculatedDataForProbe c30, out CalculatedDataForProbe cAll, out CalculatedDataForProbe cAlarm, out CalculatedDataForProbe cSetAlarm, out global::ModelLibrary.Interfaces.ISensorAlarm probeAlarm)
+        {
+            c0 = null; c7 = null; c30 = null; cAll = null; cAlarm = null; cSetAlarm = null;
+            probeAlarm = null;
+            if (probe == null)
+            {
+                return;
+            }
+
+            if (probe.ProbeId != 0 &&
+                (probe.CalculatedDataForProbe0Days == null || probe.CalculatedDataForProbe7Days == null
+                || probe.CalculatedDataForProbe30Days == null || probe.CalculatedDataForProbeAll == null
+                || probe.CalculatedDataForProbeAlarm30days == null || probe.CalculatedDataForProbeShowSetAlarms == null
+                || probe.MyProbeAlarmId1 == null))
+            {
+                string message = "A Reference to a calculatedDataForProbe was missing for probe = " + probe.ProbeId + ", " + probe.SerialNo;
+                MWebLogger.Log(this, DateTime.UtcNow, LogSeverity.Warning, Helper.System, message);
+
+                Probe stored = probe;
+                HandleCalculatedDataReference(ref stored);
+                probe.CalculatedDataForProbe0Days = stored.CalculatedDataForProbe0Days;
+                probe.CalculatedDataForProbe7Days = stored.CalculatedDataForProbe7Days;
+                probe.CalculatedDataForProbe30Days = stored.CalculatedDataForProbe30Days;
+                probe.CalculatedDataForProbeAll = stored.CalculatedDataForProbeAll;
+                probe.CalculatedDataForProbeAlarm30days = stored.CalculatedDataForProbeAlarm30days;
+                probe.CalculatedDataForProbeShowSetAlarms = stored.CalculatedDataForProbeShowSetAlarms;
+                probe.MyProbeAlarmId1 = stored.MyProbeAlarmId1;
+            }
+
+            using (var eFDbContext = new EFDbContext())
+            {
+                c0 = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbe0Days);
+                c7 = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbe7Days);
+                c30 = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbe30Days);
+                cAll = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbeAll);
+                cAlarm = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbeAlarm30days);
+                cSetAlarm = FindCalculatedDataForProbe(eFDbContext, probe.CalculatedDataForProbeShowSetAlarms);
+                if (probe.MyProbeAlarmId1 != null)
+                {
+                    probeAlarm = eFDbContext.ProbeAlarms.Find(probe.MyProbeAlarmId1.Value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The short variant: the alarm, set-alarm and latest statistics only.
+        /// </summary>
+        public void GetCalculatedDataForProbe(Probe probe, out CalculatedDataForProbe cAlarm, out CalculatedDataForProbe cSetAlarm, out CalculatedDataForProbe c0)
+        {
+            GetCalculatedDataForProbe(probe, out c0, out _, out _, out _, out cAlarm, out cSetAlarm, out _);
+        }
+
+        private CalculatedDataForProbe FindCalculatedDataForProbe(IEFDbContext eFDbContext, int? calculatedDataForProbeId)
+        {
+            if (calculatedDataForProbeId == null)
+            {
+                return null;
+            }
+            return eFDbContext.CalculatedDataForProbes.Find(calculatedDataForProbeId.Value);
+        }
     }
 }

@@ -443,7 +443,7 @@ namespace DatabaseLibrary.Repositories
 
                     // The null interpolates as nothing, so fileType is sent with no value and the
                     // count is not limited to one file type.
-                    string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+                    string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
                     HttpClient h = new HttpClient();
                     // A reply that is not an integer is cached as 0. An HTTP error status makes
                     // GetStringAsync throw, and the exception reaches the caller.
@@ -472,7 +472,7 @@ namespace DatabaseLibrary.Repositories
         {
             // A reply that does not parse as an integer gives 0. A failed request throws out of
             // this method.
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.FileTypes.CircFile}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.FileTypes.CircFile)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -489,7 +489,7 @@ namespace DatabaseLibrary.Repositories
         /// </summary>
         public async Task<int> GetNbOfFilesThatCannotBeProcessed()
         {
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.CannotBeProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.CannotBeProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -506,7 +506,7 @@ namespace DatabaseLibrary.Repositories
         /// </summary>
         public async Task<int> GetNbOfFilesAllreadyProcessed()
         {
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.Processed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={null}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.Processed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -523,7 +523,7 @@ namespace DatabaseLibrary.Repositories
         /// </summary>
         public async Task<int> GetNbPrbCalFiles()
         {
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.PrbCalFile}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.PrbCalFile)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -540,7 +540,7 @@ namespace DatabaseLibrary.Repositories
         /// </summary>
         public async Task<int> GetNbOfRecalcOfLoggerlines()
         {
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.RecalcLogRows}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.RecalcLogRows)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -557,7 +557,7 @@ namespace DatabaseLibrary.Repositories
         /// </summary>
         public async Task<int> GetNbOfBase64Files()
         {
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.Base64EncodedFile}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.Base64EncodedFile)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -575,7 +575,7 @@ namespace DatabaseLibrary.Repositories
         {
             // This endpoint takes two file types. Here the enum values are interpolated without an
             // int cast, so their names are sent rather than their numbers.
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count2FileTypes?fileType1={global::ModelLibrary.Models.FileTypes.VolFromCircDataLog}&fileType2={global::ModelLibrary.Models.FileTypes.ManualData}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count2FileTypes?fileType1={(global::ModelLibrary.Models.FileTypes.VolFromCircDataLog)}&fileType2={(global::ModelLibrary.Models.FileTypes.ManualData)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -593,7 +593,7 @@ namespace DatabaseLibrary.Repositories
         public async Task<int> GetNbOfManualMldUploads()
         {
             // The enum names are sent, not their numeric values, the same as in the call above.
-            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count2FileTypes?fileType1={global::ModelLibrary.Models.FileTypes.MldFile}&fileType2={global::ModelLibrary.Models.FileTypes.MeasureLogData}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+            string myUriString = $"http://localhost:5000/api/v1/RawDataUpload/Count2FileTypes?fileType1={(global::ModelLibrary.Models.FileTypes.MldFile)}&fileType2={(global::ModelLibrary.Models.FileTypes.MeasureLogData)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -612,7 +612,7 @@ namespace DatabaseLibrary.Repositories
         public async Task<int> GetNbOfVolDataEntered()
         {
             string myUriString 
-                = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolDataEntryFromMail}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+                = $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolDataEntryFromMail)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -630,7 +630,7 @@ namespace DatabaseLibrary.Repositories
         public async Task<int> GetNbOfVollogManualUploads()
         {
             string myUriString
-= $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.MldAndMldFileType1}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+= $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.MldAndMldFileType1)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -649,7 +649,7 @@ namespace DatabaseLibrary.Repositories
         {
             // This endpoint counts three file types together in one processing state.
             string myUriString
-= $"http://localhost:5000/api/v1/RawDataUpload/Count3FileTypes?fileType1={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.MldBinaryFile1}&fileType2={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolLogBinaryFile9}&fileType3={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolLogBinaryFile8}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+= $"http://localhost:5000/api/v1/RawDataUpload/Count3FileTypes?fileType1={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.MldBinaryFile1)}&fileType2={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolLogBinaryFile9)}&fileType3={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.VolLogBinaryFile8)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {
@@ -667,7 +667,7 @@ namespace DatabaseLibrary.Repositories
         public async Task<int> GetNbOfCsvFiles()
         {
             string myUriString
-= $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)global::ModelLibrary.Models.RawDataUpload.RawDataFileType.CsvFile}&processingState={(int)global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed}";
+= $"http://localhost:5000/api/v1/RawDataUpload/Count?fileType={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataFileType.CsvFile)}&processingState={(int)(global::ModelLibrary.Models.RawDataUpload.RawDataProcessingState.NotProcessed)}";
             HttpClient h = new HttpClient();
             if (int.TryParse(await h.GetStringAsync(myUriString), out int i))
             {

@@ -517,6 +517,122 @@ namespace DatabaseLibrary.Repositories
         }
 
         /// <summary>
+        /// The tag's oldest line (lines carry the sensor tag id in ProbeId, as in the queries
+        /// above), or null when it has none or the query fails; a failure is logged.
+        /// </summary>
+        public VoltLogline GetFirstLogline(int voltageSensorTagId)
+        {
+            try
+            {
+                return this.eFDbContext.VoltLoglines.Where(p => p.ProbeId == voltageSensorTagId).OrderBy(p => p.ReceivedTime).FirstOrDefault();
+            }
+            catch (Exception e)
+            {
+                string serverLogString = "Warning: Exception when requesting GetFirstLogline using voltageSensorTagId: " + voltageSensorTagId.ToString() + ": " + e.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, serverLogString);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The tag's newest line, or null when it has none or the query fails; a failure is
+        /// logged.
+        /// </summary>
+        public VoltLogline GetLastLogline(int voltageSensorTagId)
+        {
+            try
+            {
+                return this.eFDbContext.VoltLoglines.Where(p => p.ProbeId == voltageSensorTagId).OrderByDescending(p => p.ReceivedTime).FirstOrDefault();
+            }
+            catch (Exception e)
+            {
+                string serverLogString = "Warning: Exception when requesting GetLastLogline using voltageSensorTagId: " + voltageSensorTagId.ToString() + ": " + e.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, serverLogString);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads the statistics rows and the alarm row that the tag refers to. A reference that is
+        /// not set, or that points to no row, comes back as null; a null tag gives all nulls.
+        /// </summary>
+        public void GetCalculatedDataForVoltageSensorTag(VoltageSensorTag voltageSensorTag,
+                                 out CalculatedDataForVoltSensorTag c0,
+                                 out CalculatedDataForVoltSensorTag c7,
+                                 out CalculatedDataForVoltSensorTag c30,
+                                 out CalculatedDataForVoltSensorTag cAll,
+                                 out CalculatedDataForVoltSensorTag cAlarm,
+                                 out CalculatedDataForVoltSensorTag cSetAlarm,
+                                 out ISensorAlarm probeAlarm)
+        {
+            c0 = null;
+            c7 = null;
+            c30 = null;
+            cAll = null;
+            cAlarm = null;
+            cSetAlarm = null;
+            probeAlarm = null;
+
+            if (voltageSensorTag != null)
+            {
+                c0 = FindCalculatedData(voltageSensorTag.CalculatedDataForProbe0Days);
+                c7 = FindCalculatedData(voltageSensorTag.CalculatedDataForProbe7Days);
+                c30 = FindCalculatedData(voltageSensorTag.CalculatedDataForProbe30Days);
+                cAll = FindCalculatedData(voltageSensorTag.CalculatedDataForProbeAll);
+                cAlarm = FindCalculatedData(voltageSensorTag.CalculatedDataForProbeAlarm30days);
+                cSetAlarm = FindCalculatedData(voltageSensorTag.CalculatedDataForProbeShowSetAlarms);
+                if (voltageSensorTag.MyProbeAlarmId1 != null)
+                {
+                    probeAlarm = this.eFDbContext.VoltageSensorTagAlarms.Find(voltageSensorTag.MyProbeAlarmId1.Value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The light variant: the latest, alarm and set-alarm statistics only.
+        /// </summary>
+        public void GetCalculatedDataForVoltageSensorTag(VoltageSensorTag voltageSensorTag,
+                                         out CalculatedDataForVoltSensorTag c0,
+                                         out CalculatedDataForVoltSensorTag cAlarm,
+                                         out CalculatedDataForVoltSensorTag cSetAlarm)
+        {
+            GetCalculatedDataForVoltageSensorTag(voltageSensorTag, out c0, out _, out _, out _, out cAlarm, out cSetAlarm, out _);
+        }
+
+        private CalculatedDataForVoltSensorTag FindCalculatedData(int? calculatedDataId)
+        {
+            if (calculatedDataId == null)
+            {
+                return null;
+            }
+            return this.eFDbContext.CalculatedDataForVoltSensorTags.Find(calculatedDataId.Value);
+        }
+
+        /// <summary>
+        /// The customer's tag with this serial number, or null. With caseIsSensitive false the
+        /// letter case of the serial number is ignored; with true it must match exactly, whatever
+        /// the database's collation does.
+        /// </summary>
+        public VoltageSensorTag GetVoltageSensorTag(int customerId, string serialNumber, bool caseIsSensitive)
+        {
+            if (serialNumber == null)
+            {
+                return null;
+            }
+
+            string lowerSerialNumber = serialNumber.ToLower();
+            List<VoltageSensorTag> candidates = this.eFDbContext.VoltageSensorTags
+                .Where(p => p.CustomerId == customerId && p.SerialNo.ToLower() == lowerSerialNumber)
+                .ToList();
+
+            if (caseIsSensitive)
+            {
+                return candidates.FirstOrDefault(p => string.Equals(p.SerialNo, serialNumber, StringComparison.Ordinal));
+            }
+            return candidates.FirstOrDefault();
+        }
+
+        /// <summary>
         /// Disposes the injected context, so this instance must not be used afterwards, and neither
         /// may anyone else who holds that same context.
         /// </summary>

@@ -416,7 +416,7 @@ namespace ModelLibrary.DataClasses {
     /// </summary>
     /// <param name="pll"></param>
     /// <param name="localTimeSpan"></param>
-    public ProbeLogLinePresenter(ILoggerline pll, TimeSpan? localTimeSpan) {
+    public ProbeLogLinePresenter(ILoggerline pll, TimeSpan? localTimeSpan = null) {
       // Date keeps the received time exactly as the loggerline holds it. DateLocal adds the offset
       // to it, so with an offset of +02:00, a received time of 10:00 gives 12:00.
       Date = pll.ReceivedTime;

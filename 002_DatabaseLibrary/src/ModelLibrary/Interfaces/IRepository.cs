@@ -178,7 +178,7 @@ namespace DatabaseLibrary.ModelLibrary.Interfaces
         /// <summary>
         /// based on  the incoming customer, get a list
         /// </summary>
-        List<DataClasses.PipelineTagDataClass> GetAllPipelineTagDataClass(Models.Customer customer);
+        List<global::DatabaseLibrary.DataClasses.PipelineTagDataClass> GetAllPipelineTagDataClass(Models.Customer customer);
 
         string AddActivityRecord(Models.ActivityRecord activityRecord);
 

@@ -78,6 +78,7 @@ namespace ModelLibrary.Wrappers
 
         public int? CustomerId
         {
+            get { return MyCaSensorTag?.CustomerId; }
             set
             {
             }
@@ -1381,5 +1382,165 @@ namespace ModelLibrary.Wrappers
         }
         #endregion
 
+
+        /// <summary>
+        /// No ICL, ICL module or voltage logger refers to a Ca sensor tag, so all three are
+        /// null.
+        /// </summary>
+        public void ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger)
+        {
+            iclModule = null;
+            icl = null;
+            voltageLogger = null;
+        }
+
+        /// <summary>
+        /// No logger module refers to a Ca sensor tag (see ProvideReferencesToRemoteUnits), so
+        /// there is nothing to remove.
+        /// </summary>
+        public void RemoveReferences()
+        {
+        }
+
+        /// <summary>
+        /// Moves the tag to the default tag of another customer, after its references are
+        /// removed. Nothing is moved when that customer has no default tag.
+        /// </summary>
+        public void MoveSensor(Customer toCustomer)
+        {
+            var toTag = DatabaseLibrary.Helpers.TagHelper.GetDefaultTag(toCustomer);
+            if (toTag != null)
+            {
+                RemoveReferences();
+
+                MyCaSensorTag.TagId = toTag.TagId;
+                MyCaSensorTag.CustomerId = toCustomer.CustomerId;
+                eFDbContext.Modified(MyCaSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// The customer's Ca sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.CaSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All Ca sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.CaSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyCaSensorTag.CaSensorTagId;
+            eFDbContext.CaLoglines.RemoveRange(eFDbContext.CaLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            DataAndSensorBrokerMsg dataAndSensorBrokerMsg = new DataAndSensorBrokerMsg ();
+            dataAndSensorBrokerMsg.MySensorTagType = SensorTagType.Ca;
+            dataAndSensorBrokerMsg.TypeOfData = TypeOfDataInBrokerMsg.DeleteRaw;
+            dataAndSensorBrokerMsg.SensorTagId = MyCaSensorTag.CaSensorTagId;
+
+            // The state change is saved before the message goes out, so a receiver that reads the
+            // tag already sees the recalculation request.
+            MyCaSensorTag.MyProcessingState = SensorTagProcessingState.CalculationRequested;
+            eFDbContext.Modified(MyCaSensorTag);
+            eFDbContext.SaveChanges();
+
+            MsgBrokerSender sender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech, "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr, msgBrokerStoredConfig.AzureBusConnectionString);
+            byte[] dataAndSensorBrokerMsgAsByteArray = Helpers.ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(dataAndSensorBrokerMsg);
+            string extraInfo = string.Format($"Selected Msg Broker sender forwards sensorTagType = '{dataAndSensorBrokerMsg.MySensorTagType}' with sensor tag id = '{dataAndSensorBrokerMsg.SensorTagId}'");
+            string errStr = sender.ForwardReceivedMsg(dataAndSensorBrokerMsgAsByteArray, extraInfo, "RawDataFileHandler", LogSeverity.Warning);
+
+            if (errStr != null) 
+            {
+                MWebLogger.Log(repository, DateTime.UtcNow, LogSeverity.Warning, Helper.System,errStr);
+            }
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyCaSensorTag.CaSensorTagId;
+            return eFDbContext.CaLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// Ca sensors make no intensive measurements, so every line in the range is listed,
+        /// oldest first, whatever includeIntensiveMeasurement says.
+        /// </summary>
+        public List<IntensivInfo> GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDBAsNoTracking(DateTime firstDateTime, DateTime lastDateTime, bool includeIntensiveMeasurement, out bool exceptionWasThrown)
+        {
+            exceptionWasThrown = false;
+            int sensorTagId = MyCaSensorTag.CaSensorTagId;
+            try
+            {
+                return eFDbContext.CaLoglines
+                    .Where(pll => pll.ProbeId == sensorTagId && pll.ReceivedTime >= firstDateTime && pll.ReceivedTime <= lastDateTime)
+                    .OrderBy(pll => pll.ReceivedTime)
+                    .AsNoTracking()
+                    .ToList()
+                    .Select(pll => new IntensivInfo { ReceivedTime = pll.ReceivedTime, MyMeasurementType = pll.MeasurementTypes })
+                    .ToList();
+            }
+            catch (Exception ex)
+            {
+                string msg = "Warning: Exception when requesting GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB using sensor tag id: " + sensorTagId + ": " + ex.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, msg);
+                exceptionWasThrown = true;
+                SetAndStoreBitInDetectedSQLErrors(ErrorContants.ErrGetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A Ca sensor tag is not connected to a logger module, so this is always false.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        public ICalculatedData GetCalculatedDataForSensor(int calculatedDataId)
+        {
+            return eFDbContext.CalculatedDataForCaSensorTags.Find(calculatedDataId);
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForCaSensorTag c0, out CalculatedDataForCaSensorTag c7, out CalculatedDataForCaSensorTag c30, out CalculatedDataForCaSensorTag cAll, out CalculatedDataForCaSensorTag cAlarm, out CalculatedDataForCaSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyCaSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyCaSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyCaSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyCaSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyCaSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyCaSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyCaSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.CaSensorTagAlarms.Find(MyCaSensorTag.MyProbeAlarmId1.Value) : null;
+        }
     }
 }

@@ -76,6 +76,18 @@ namespace ModelLibrary.Wrappers
             return calculatedDataCommon.AllParametersNotSet(calculatedDataForCaSensorTag, pa);
         }
 
+        /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForCaSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForCaSensorTags.Remove(calculatedDataForCaSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
         public void StoreSetupInfoForSetupLink(ILoggerline latestLoggerline, ISensorTagWrapper sensorTagWrapper)
         {
            

@@ -71,6 +71,18 @@ namespace ModelLibrary.Wrappers
             return calculatedDataCommon.AllParametersNotSet(calculatedDataForGaSensorTag, pa);
         }
 
+        /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForGaSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForGaSensorTags.Remove(calculatedDataForGaSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
         public void StoreSetupInfoForSetupLink(ILoggerline latestLoggerline, ISensorTagWrapper sensorTagWrapper)
         {
 

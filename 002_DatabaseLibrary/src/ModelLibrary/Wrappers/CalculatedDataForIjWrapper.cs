@@ -74,6 +74,18 @@ namespace ModelLibrary.Wrappers
             return calculatedDataCommon.AllParametersNotSet(calculatedDataForIjSensorTag, pa);
         }
 
+        /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForIjSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForIjSensorTags.Remove(calculatedDataForIjSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
         public void StoreSetupInfoForSetupLink(ILoggerline latestLoggerline, ISensorTagWrapper sensorTagWrapper)
         {
            

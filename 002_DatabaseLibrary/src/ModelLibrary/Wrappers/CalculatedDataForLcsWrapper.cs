@@ -72,6 +72,18 @@ namespace ModelLibrary.Wrappers
             return calculatedDataCommon.AllParametersNotSet(calculatedDataForLcsSensorTag, pa);
         }
 
+        /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForLcsSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForLcsSensorTags.Remove(calculatedDataForLcsSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
         public void StoreSetupInfoForSetupLink(ILoggerline latestLoggerline, ISensorTagWrapper sensorTagWrapper)
         {
            

@@ -8,8 +8,7 @@ using ModelLibrary.Models;
 namespace ModelLibrary.Wrappers
 {
     /// <summary>
-    /// Wrapper for probe calculated data and the only one here that can also delete that data from
-    /// the database.
+    /// Wrapper for probe calculated data.
     /// </summary>
     public class CalculatedDataForProbeWrapper : ICalculatedDataWrapper
     {

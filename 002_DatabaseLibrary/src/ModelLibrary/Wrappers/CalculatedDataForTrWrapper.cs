@@ -72,6 +72,18 @@ namespace ModelLibrary.Wrappers
             return calculatedDataCommon.AllParametersNotSet(calculatedDataForTrSensorTag, pa);
         }
 
+        /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForTrSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForTrSensorTags.Remove(calculatedDataForTrSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
         public void StoreSetupInfoForSetupLink(ILoggerline latestLoggerline, ISensorTagWrapper sensorTagWrapper)
         {
             

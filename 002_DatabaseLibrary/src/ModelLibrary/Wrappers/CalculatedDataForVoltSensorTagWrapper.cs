@@ -63,6 +63,18 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
+        /// Removes the wrapped record and saves right away; with no data nothing happens.
+        /// </summary>
+        public void DelCalculatedDataForSensor()
+        {
+            if (calculatedDataForVoltSensorTag != null)
+            {
+                eFDbContext.CalculatedDataForVoltSensorTags.Remove(calculatedDataForVoltSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
         /// Delegates to GetSetupData, which receives the latest log line and writes the setup
         /// details into the wrapped data.
         /// </summary>

@@ -74,7 +74,7 @@ namespace ModelLibrary.Wrappers
         /// <summary>
         /// Assignments to this property are ignored.
         /// </summary>
-        public int? CustomerId { set { }  }
+        public int? CustomerId { get => MyErSensorTag?.CustomerId; set { } }
 
         public bool DoesTheSensorHaveIntensMeas => false;
 
@@ -973,5 +973,67 @@ namespace ModelLibrary.Wrappers
 
         #endregion
 
+
+        /// <summary>
+        /// The customer's earth resistance sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.ErSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyErSensorTag.ErSensorTagId;
+            eFDbContext.ErLoglines.RemoveRange(eFDbContext.ErLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            // update raw data
+            SensorTagType myEnumSensorTagType = SensorTagType.EarthResistance;
+            DataAndSensorBrokerMsg dataAndSensorBrokerMsg = new DataAndSensorBrokerMsg()
+            {
+                MySensorTagType = myEnumSensorTagType,
+                TypeOfData = TypeOfDataInBrokerMsg.RawDataUpdate,
+                SensorTagId = MyErSensorTag.ErSensorTagId
+            };
+
+            MyErSensorTag.MyProcessingState = SensorTagProcessingState.Updating;
+            eFDbContext.Modified(MyErSensorTag);
+            eFDbContext.SaveChanges();
+
+            MsgBrokerSender msgBrokerSender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech, "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr, msgBrokerStoredConfig.AzureBusConnectionString);
+
+            byte[] mybyteArray = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(dataAndSensorBrokerMsg);
+
+            string objectDescriptionForErrorMessageIfItOccurs = "Selected Msg Broker sender forwards sensorTagType = '" + dataAndSensorBrokerMsg.MySensorTagType.ToString() + "' with sensor tag id = '" + dataAndSensorBrokerMsg.SensorTagId + "'";
+            // A non-null return value is logged as information only. The delete has already been
+            // committed either way.
+            string msgWasForwarded = msgBrokerSender.ForwardReceivedMsg(mybyteArray, objectDescriptionForErrorMessageIfItOccurs, "RawDataFileHandler", LogSeverity.Info);
+            if (msgWasForwarded != null)
+            {
+                MWebLogger.Log(repository, DateTime.UtcNow, LogSeverity.Info, Helper.System, msgWasForwarded);
+            }
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyErSensorTag.ErSensorTagId;
+            return eFDbContext.ErLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
     }
 }

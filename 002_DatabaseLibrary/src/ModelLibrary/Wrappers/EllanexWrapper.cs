@@ -42,6 +42,35 @@ namespace ModelLibrary.Wrappers
             this.eFDbContext = eFDbContext;
             MyEllanex = ellanex;
         }
+        /// <summary>
+        /// One status row per customer and modem type over all Ellanex modems: how many modems
+        /// the customer has and how many of them reported in the day up to timeForCreation. Every
+        /// row is stamped with timeForCreation, so the rows of one report are stored and read back
+        /// together.
+        /// </summary>
+        public List<EllanexsStatusCustomerName> GetModemStatusForAllCustomers(DateTime timeForCreation)
+        {
+            DateTime activeSince = timeForCreation.AddDays(-1);
+            var modems = eFDbContext.Ellanexs.ToList();
+            var result = new List<EllanexsStatusCustomerName>();
+            foreach (var group in modems.GroupBy(e => new { e.CustomerId, e.MyType }).OrderBy(g => g.Key.CustomerId))
+            {
+                Customer customer = eFDbContext.Custumers.Find(group.Key.CustomerId);
+                result.Add(new EllanexsStatusCustomerName
+                {
+                    CustomerName = customer?.Name,
+                    EllanexsStatusCustomer = new EllanexsStatusCustomer
+                    {
+                        CustomerId = group.Key.CustomerId,
+                        TimeForCreation = timeForCreation,
+                        ModemType = group.Key.MyType,
+                        NbOfModems = group.Count(),
+                        NbOfActiveModems = group.Count(e => e.ReceivedTime >= activeSince && e.ReceivedTime <= timeForCreation)
+                    }
+                });
+            }
+            return result;
+        }
         #endregion IEllanexWrapper
         #region IModem
         public void DeleteModem()

@@ -1385,5 +1385,36 @@ namespace ModelLibrary.Wrappers
             return this.eFDbContext.GaLoglines.Where(
                 p => p.ProbeId == this.MyGaSensorTag.SensorTagId).Count();
         }
+
+        /// <summary>
+        /// The customer's Ga sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.GaSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForGaSensorTag c0, out CalculatedDataForGaSensorTag c7, out CalculatedDataForGaSensorTag c30, out CalculatedDataForGaSensorTag cAll, out CalculatedDataForGaSensorTag cAlarm, out CalculatedDataForGaSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyGaSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyGaSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyGaSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyGaSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyGaSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyGaSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyGaSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.GaSensorTagAlarms.Find(MyGaSensorTag.MyProbeAlarmId1.Value) : null;
+        }
     }
 }

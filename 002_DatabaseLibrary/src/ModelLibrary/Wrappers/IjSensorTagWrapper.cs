@@ -57,7 +57,7 @@ namespace ModelLibrary.Wrappers
         public override ISensorTag SensorTag => MyIjSensorTag;
 
         // Interface fixes:
-        public int? CustomerId { set {  } }
+        public int? CustomerId { get => MyIjSensorTag?.CustomerId; set { } }
 
         // Ij sensor has no intensive measurements
         public bool DoesTheSensorHaveIntensMeas =>  false;
@@ -1316,6 +1316,166 @@ namespace ModelLibrary.Wrappers
         public int GetNumberOfLoggerlines()
         {
             return eFDbContext.IjLoglines.Where(p => p.ProbeId == MyIjSensorTag.SensorTagId).Count();
+        }
+
+        /// <summary>
+        /// No ICL, ICL module or voltage logger refers to a Ij sensor tag, so all three are
+        /// null.
+        /// </summary>
+        public void ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger)
+        {
+            iclModule = null;
+            icl = null;
+            voltageLogger = null;
+        }
+
+        /// <summary>
+        /// No logger module refers to a Ij sensor tag (see ProvideReferencesToRemoteUnits), so
+        /// there is nothing to remove.
+        /// </summary>
+        public void RemoveReferences()
+        {
+        }
+
+        /// <summary>
+        /// Moves the tag to the default tag of another customer, after its references are
+        /// removed. Nothing is moved when that customer has no default tag.
+        /// </summary>
+        public void MoveSensor(Customer toCustomer)
+        {
+            var toTag = DatabaseLibrary.Helpers.TagHelper.GetDefaultTag(toCustomer);
+            if (toTag != null)
+            {
+                RemoveReferences();
+
+                MyIjSensorTag.TagId = toTag.TagId;
+                MyIjSensorTag.CustomerId = toCustomer.CustomerId;
+                eFDbContext.Modified(MyIjSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// The customer's Ij sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.IjSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All Ij sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.IjSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyIjSensorTag.IjSensorTagId;
+            eFDbContext.IjLoglines.RemoveRange(eFDbContext.IjLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            //----------------------------------------------------------------------
+            // Inform the MWebMain about this (also load change in MwebMain)
+            //------------------------------------------------------------------
+            var message = new DataAndSensorBrokerMsg() { MySensorTagType = SensorTagType.Ij, TypeOfData = TypeOfDataInBrokerMsg.JustLoggerlinesWasDeleted, SensorTagId = MyIjSensorTag.IjSensorTagId};
+            // The deletion is saved, then the tag is marked as DataHasBeenDeleted and saved, and
+            // only then is the broker message sent. This way the receiver sees the new state when
+            // it reacts.
+            MyIjSensorTag.MyProcessingState = SensorTagProcessingState.DataHasBeenDeleted;
+            eFDbContext.Modified(MyIjSensorTag);
+            eFDbContext.SaveChanges();
+
+            // The message is sent through the configured broker using the TrRawData queue
+            // settings. A non-null return is logged as information.
+            MsgBrokerSender msgBrokerSender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech, "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr, msgBrokerStoredConfig.AzureBusConnectionString);
+            var dataAsByte = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(message);
+            string status = $"Selected Msg Broker sender forwards sensorTagType = '{message.MySensorTagType}' with sensor tag id = '{message.SensorTagId}'";
+            string logString = msgBrokerSender.ForwardReceivedMsg(dataAsByte, status, "RawDataFileHandler", LogSeverity.Information);
+            if (logString != null)
+                MWebLogger.Log(repository, DateTime.UtcNow, LogSeverity.Information, Helpers.Helper.System, logString);
+            //----------------------------------------------------------------------
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyIjSensorTag.IjSensorTagId;
+            return eFDbContext.IjLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// Ij sensors make no intensive measurements, so every line in the range is listed,
+        /// oldest first, whatever includeIntensiveMeasurement says.
+        /// </summary>
+        public List<IntensivInfo> GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDBAsNoTracking(DateTime firstDateTime, DateTime lastDateTime, bool includeIntensiveMeasurement, out bool exceptionWasThrown)
+        {
+            exceptionWasThrown = false;
+            int sensorTagId = MyIjSensorTag.IjSensorTagId;
+            try
+            {
+                return eFDbContext.IjLoglines
+                    .Where(pll => pll.ProbeId == sensorTagId && pll.ReceivedTime >= firstDateTime && pll.ReceivedTime <= lastDateTime)
+                    .OrderBy(pll => pll.ReceivedTime)
+                    .AsNoTracking()
+                    .ToList()
+                    .Select(pll => new IntensivInfo { ReceivedTime = pll.ReceivedTime, MyMeasurementType = pll.MeasurementTypes })
+                    .ToList();
+            }
+            catch (Exception ex)
+            {
+                string msg = "Warning: Exception when requesting GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB using sensor tag id: " + sensorTagId + ": " + ex.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, msg);
+                exceptionWasThrown = true;
+                SetAndStoreBitInDetectedSQLErrors(ErrorContants.ErrGetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A Ij sensor tag is not connected to a logger module, so this is always false.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        public ICalculatedData GetCalculatedDataForSensor(int calculatedDataId)
+        {
+            return eFDbContext.CalculatedDataForIjSensorTags.Find(calculatedDataId);
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForIjSensorTag c0, out CalculatedDataForIjSensorTag c7, out CalculatedDataForIjSensorTag c30, out CalculatedDataForIjSensorTag cAll, out CalculatedDataForIjSensorTag cAlarm, out CalculatedDataForIjSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyIjSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyIjSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyIjSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyIjSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyIjSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyIjSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyIjSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.IjSensorTagAlarms.Find(MyIjSensorTag.MyProbeAlarmId1.Value) : null;
         }
     }
 }

@@ -95,6 +95,7 @@ namespace ModelLibrary.Wrappers
         /// </summary>
         public int? CustomerId 
         {
+            get { return MyLcsSensorTag?.CustomerId; }
             set
             {
             }
@@ -1390,6 +1391,113 @@ namespace ModelLibrary.Wrappers
                     where p.ProbeId == this.MyLcsSensorTag.SensorTagId
                     select p).Count<LcsLogline>();
 
+        }
+
+        /// <summary>
+        /// The customer's LCS sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.LcsSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All LCS sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.LcsSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyLcsSensorTag.LcsSensorTagId;
+            eFDbContext.LcsLoglines.RemoveRange(eFDbContext.LcsLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            // Send a msg to the data processor
+            DataAndSensorBrokerMsg dataAndSensorBrokerMsg = new DataAndSensorBrokerMsg()
+            {
+                MySensorTagType = SensorTagType.LCS,
+                TypeOfData = TypeOfDataInBrokerMsg.SPECIFIED_LINES_DELETED_DATA,
+                SensorTagId = MyLcsSensorTag.LcsSensorTagId
+            };
+            // Since we can't be sure that the rawdata message arrives first we need to save it in db
+            MyLcsSensorTag.MyProcessingState = SensorTagProcessingState.RECALCULATION_PENDING;
+            eFDbContext.Modified(MyLcsSensorTag);
+            eFDbContext.SaveChanges();
+
+            // handle sensor message broker
+            MsgBrokerSender msgBrokerSenderSensorTag = new MsgBrokerSender(
+              msgBrokerStoredConfig.MySelectedMessageBrokerTech,
+                "TrRawData",
+                    msgBrokerStoredConfig.AzureBusQueueNameTr,
+                    msgBrokerStoredConfig.AzureBusConnectionString);
+
+            var sensorTagObjectAsArr = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(dataAndSensorBrokerMsg);
+            string textForRawDataSensorTag = string.Format("Selected Msg Broker sender forwards sensorTagType = '{0}' with sensor tag id = '{1}'",
+                dataAndSensorBrokerMsg.MySensorTagType, dataAndSensorBrokerMsg.SensorTagId);
+            var errResultSen = msgBrokerSenderSensorTag.ForwardReceivedMsg(
+                sensorTagObjectAsArr, textForRawDataSensorTag, "RawDataFileHandler", LogSeverity.INFORMATION);
+            // A non-null result is an error text from the sender. It is only logged, at
+            // information level.
+            if (errResultSen != null)
+            {
+                MWebLogger.Log(this.repository, DateTime.UtcNow, LogSeverity.INFORMATION, Helper.System, errResultSen);
+            }
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyLcsSensorTag.LcsSensorTagId;
+            return eFDbContext.LcsLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// The ICL module whose second channel is this LCS sensor, with the module's type.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger);
+            if (iclModule != null)
+            {
+                loggerId = iclModule.IclModuleId;
+                connectedModuletype = iclModule.MyConnectedModuletype;
+                return true;
+            }
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForLcsSensorTag c0, out CalculatedDataForLcsSensorTag c7, out CalculatedDataForLcsSensorTag c30, out CalculatedDataForLcsSensorTag cAll, out CalculatedDataForLcsSensorTag cAlarm, out CalculatedDataForLcsSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyLcsSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyLcsSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyLcsSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyLcsSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyLcsSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyLcsSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForLcsSensorTags.Find(MyLcsSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyLcsSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.LcsSensorTagAlarms.Find(MyLcsSensorTag.MyProbeAlarmId1.Value) : null;
         }
     }
 }

@@ -32,6 +32,14 @@ namespace ModelLibrary.Wrappers
 
         public object AdditionalInfo { get; set; }
 
+        public int CustomerId
+        {
+            get
+            {
+                return MyMasterlink.CustomerId;
+            }
+        }
+
         public MasterlinkWrapper(IEFDbContext eFDbContext, IRepository repository, Masterlink masterlink)
         {
             this.eFDbContext = eFDbContext;
@@ -1509,6 +1517,41 @@ namespace ModelLibrary.Wrappers
 
         public void SetWebStatus(string errorToshowInWeb)
         {
+        }
+
+        /// <summary>
+        /// One status row per customer and modem type over all Masterlinks: how many units the
+        /// customer has and how many of them delivered a loggerline in the day up to
+        /// timeForCreation (as recorded on the unit's socket). Every row is stamped with
+        /// timeForCreation, so the rows of one report are stored and read back together.
+        /// </summary>
+        public List<DataClasses.EllanexsStatusCustomerName> GetModemStatusForAllCustomers(DateTime timeForCreation)
+        {
+            DateTime activeSince = timeForCreation.AddDays(-1);
+            var masterlinks = eFDbContext.Masterlinks.ToList();
+            var activeSocketIds = new HashSet<int>(eFDbContext.MasterlinkSockets
+                .Where(s => s.TimeStampForLatestReceivedLoggerline >= activeSince && s.TimeStampForLatestReceivedLoggerline <= timeForCreation)
+                .Select(s => s.MasterlinkSocketId)
+                .ToList());
+
+            var result = new List<DataClasses.EllanexsStatusCustomerName>();
+            foreach (var group in masterlinks.GroupBy(m => new { m.CustomerId, m.MyType }).OrderBy(g => g.Key.CustomerId))
+            {
+                Customer customer = eFDbContext.Custumers.Find(group.Key.CustomerId);
+                result.Add(new DataClasses.EllanexsStatusCustomerName
+                {
+                    CustomerName = customer?.Name,
+                    EllanexsStatusCustomer = new EllanexsStatusCustomer
+                    {
+                        CustomerId = group.Key.CustomerId,
+                        TimeForCreation = timeForCreation,
+                        ModemType = group.Key.MyType,
+                        NbOfModems = group.Count(),
+                        NbOfActiveModems = group.Count(m => m.MasterlinkSocketId.HasValue && activeSocketIds.Contains(m.MasterlinkSocketId.Value))
+                    }
+                });
+            }
+            return result;
         }
     }
 }

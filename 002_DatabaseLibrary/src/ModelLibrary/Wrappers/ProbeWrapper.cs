@@ -1529,7 +1529,7 @@ namespace ModelLibrary.Wrappers
             icl = eFDbContext.Icls.Where(p => p.CustomerId == this.MyProbe.CustomerId && ((p.Probe1SN == MyProbe.SerialNo) || (p.Probe2SN == MyProbe.SerialNo))).FirstOrDefault();
         }
 
-        private void RemoveReferences()
+        public void RemoveReferences()
         {
             ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger);
 
@@ -1650,6 +1650,23 @@ namespace ModelLibrary.Wrappers
         {
             return eFDbContext.ProbeLogLines.Where(p => p.ProbeId == this.MyProbe.SensorTagId).Count();
 
+        }
+
+        /// <summary>
+        /// The logger details of a probe (serial number, type, firmware) come with its setup data
+        /// when the probe is added or updated, so there is nothing to copy here.
+        /// </summary>
+        public void CopyLoggerInformationToSensorTag()
+        {
+        }
+
+        /// <summary>
+        /// Deletes one calculated-data row of this probe; an unknown id deletes nothing.
+        /// </summary>
+        protected override void DelCalculatedDataForSensorTag(int calculatedDataForSensorTagId)
+        {
+            CalculatedDataForProbe cd = eFDbContext.CalculatedDataForProbes.Find(calculatedDataForSensorTagId);
+            new CalculatedDataForProbeWrapper(eFDbContext, repository, cd).DelCalculatedDataForSensor();
         }
 
         #endregion

@@ -174,6 +174,7 @@ namespace ModelLibrary.Wrappers
 
         public int? CustomerId
         {
+            get { return MyReSensorTag?.CustomerId; }
             set
             {
                 // nothing here
@@ -1031,6 +1032,22 @@ namespace ModelLibrary.Wrappers
         public int GetNumberOfLoggerlines()
         {
             return eFDbContext.ReLoglines.Where(p => p.ProbeId == MyReSensorTag.SensorTagId).Count();
+        }
+
+        /// <summary>
+        /// The customer's Re sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.ReSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
         }
     }
 }

@@ -86,6 +86,7 @@ namespace ModelLibrary.Wrappers
 
         public int? CustomerId
         {
+            get { return MyScSensorTag?.CustomerId; }
             set { }
         }
 
@@ -1038,6 +1039,22 @@ namespace ModelLibrary.Wrappers
         {
 
             return eFDbContext.ScLoglines.Where(p => p.ProbeId == MyScSensorTag.SensorTagId).Count();
+        }
+
+        /// <summary>
+        /// The customer's Sc sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.ScSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
         }
     }
 }

@@ -90,6 +90,7 @@ namespace ModelLibrary.Wrappers
 
         public int? CustomerId
         {
+            get { return MyTcSensorTag?.CustomerId; }
             // The setter ignores its value; the customer is taken from the tag itself.
             set { }
         }
@@ -935,6 +936,183 @@ namespace ModelLibrary.Wrappers
         public int GetNumberOfLoggerlines()
         {
             return eFDbContext.TcLoglines.Where(p => p.ProbeId == MyTcSensorTag.SensorTagId).Count();
+        }
+
+        /// <summary>
+        /// No ICL, ICL module or voltage logger refers to a Tc sensor tag, so all three are
+        /// null.
+        /// </summary>
+        public void ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger)
+        {
+            iclModule = null;
+            icl = null;
+            voltageLogger = null;
+        }
+
+        /// <summary>
+        /// No logger module refers to a Tc sensor tag (see ProvideReferencesToRemoteUnits), so
+        /// there is nothing to remove.
+        /// </summary>
+        public void RemoveReferences()
+        {
+        }
+
+        /// <summary>
+        /// Moves the tag to the default tag of another customer, after its references are
+        /// removed. Nothing is moved when that customer has no default tag.
+        /// </summary>
+        public void MoveSensor(Customer toCustomer)
+        {
+            var toTag = DatabaseLibrary.Helpers.TagHelper.GetDefaultTag(toCustomer);
+            if (toTag != null)
+            {
+                RemoveReferences();
+
+                MyTcSensorTag.TagId = toTag.TagId;
+                MyTcSensorTag.CustomerId = toCustomer.CustomerId;
+                eFDbContext.Modified(MyTcSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// The customer's Tc sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.TcSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All Tc sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.TcSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyTcSensorTag.TcSensorTagId;
+            eFDbContext.TcLoglines.RemoveRange(eFDbContext.TcLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+            // Send sensortag data to broker ...
+            DataAndSensorBrokerMsg myStrcutWithMsg = new DataAndSensorBrokerMsg
+            {
+                MySensorTagType = SensorTagType.TcSensorTag,
+                TypeOfData = TypeOfDataInBrokerMsg.SensorTagData,
+                SensorTagId = MyTcSensorTag.TcSensorTagId,
+            };
+            // Update sensor tag + logger info
+            MyTcSensorTag.MyProcessingState = SensorTagProcessingState.HandlingLoggerlineRemoval;
+            eFDbContext.Modified(MyTcSensorTag);
+            eFDbContext.SaveChanges();
+            // Send a message to force client to re-calculated sensor tag data ...
+            MsgBrokerSender msgBrokerSender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech,
+                "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr,
+                msgBrokerStoredConfig.AzureBusConnectionString);
+            // The broker message is serialized to bytes before forwarding; a non-null result from
+            // ForwardReceivedMsg is logged as information.
+            byte[] buf = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(myStrcutWithMsg);
+            string advisoText = $"Selected Msg Broker sender forwards sensorTagType = '{myStrcutWithMsg.MySensorTagType}' with sensor tag id = '{myStrcutWithMsg.SensorTagId}'";
+            string ret = msgBrokerSender.ForwardReceivedMsg(buf, advisoText, "RawDataFileHandler", LogSeverity.Information);
+            if (ret != null)
+            {
+                MWebLogger.Log(repository, DateTime.UtcNow, LogSeverity.Information, Helper.System, ret);
+            }
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyTcSensorTag.TcSensorTagId;
+            return eFDbContext.TcLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// Tc sensors make no intensive measurements, so every line in the range is listed,
+        /// oldest first, whatever includeIntensiveMeasurement says.
+        /// </summary>
+        public List<IntensivInfo> GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDBAsNoTracking(DateTime firstDateTime, DateTime lastDateTime, bool includeIntensiveMeasurement, out bool exceptionWasThrown)
+        {
+            exceptionWasThrown = false;
+            int sensorTagId = MyTcSensorTag.TcSensorTagId;
+            try
+            {
+                return eFDbContext.TcLoglines
+                    .Where(pll => pll.ProbeId == sensorTagId && pll.ReceivedTime >= firstDateTime && pll.ReceivedTime <= lastDateTime)
+                    .OrderBy(pll => pll.ReceivedTime)
+                    .AsNoTracking()
+                    .ToList()
+                    .Select(pll => new IntensivInfo { ReceivedTime = pll.ReceivedTime, MyMeasurementType = pll.MeasurementTypes })
+                    .ToList();
+            }
+            catch (Exception ex)
+            {
+                string msg = "Warning: Exception when requesting GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB using sensor tag id: " + sensorTagId + ": " + ex.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, msg);
+                exceptionWasThrown = true;
+                SetAndStoreBitInDetectedSQLErrors(ErrorContants.ErrGetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// A Tc sensor tag is not connected to a logger module, so this is always false.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        /// <summary>
+        /// Tc sensor tags have no calculated data, so every wrapper and the alarm are null.
+        /// </summary>
+        public void GetCalculatedDataForSensor(out ICalculatedDataWrapper c0, out ICalculatedDataWrapper c7, out ICalculatedDataWrapper c30, out ICalculatedDataWrapper cAll, out ICalculatedDataWrapper cAlarm, out ICalculatedDataWrapper cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = null;
+            c7 = null;
+            c30 = null;
+            cAll = null;
+            cAlarm = null;
+            cSetAlarm = null;
+            probeAlarm = null;
+        }
+
+        public void GetCalculatedDataForSensor(out ICalculatedDataWrapper c0, out ICalculatedDataWrapper cAlarm, out ICalculatedDataWrapper cSetAlarm)
+        {
+            c0 = null;
+            cAlarm = null;
+            cSetAlarm = null;
+        }
+
+        public ICalculatedData GetCalculatedDataForSensor(int calculatedDataId)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Tc sensor tags have no time plots.
+        /// </summary>
+        public List<ITimePlot> GetAllTimePlots()
+        {
+            return new List<ITimePlot>();
         }
     }
 }

@@ -1352,5 +1352,187 @@ namespace ModelLibrary.Wrappers
         {
             return eFDbContext.TrLoglines.Where(p => p.ProbeId == MyTrSensorTag.SensorTagId).Count();
         }
+
+        /// <summary>
+        /// No ICL, ICL module or voltage logger refers to a TR sensor tag, so all three are
+        /// null.
+        /// </summary>
+        public void ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger)
+        {
+            iclModule = null;
+            icl = null;
+            voltageLogger = null;
+        }
+
+        /// <summary>
+        /// Unlinks the TR monitor module whose selected component is this tag, so the module no
+        /// longer reports into it.
+        /// </summary>
+        public void RemoveReferences()
+        {
+            int sensorTagId = MyTrSensorTag.TrSensorTagId;
+            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.MySelectedCompentType == SelectedComponentType.TRMonitor_1 && p.MyComponentId == sensorTagId).FirstOrDefault();
+            if (trMonitorModule != null)
+            {
+                trMonitorModule.MyComponentId = null;
+                trMonitorModule.MySelectedCompentType = SelectedComponentType.None;
+                eFDbContext.Modified(trMonitorModule);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Moves the tag to the default tag of another customer, after its references are
+        /// removed. Nothing is moved when that customer has no default tag.
+        /// </summary>
+        public void MoveSensor(Customer toCustomer)
+        {
+            var toTag = DatabaseLibrary.Helpers.TagHelper.GetDefaultTag(toCustomer);
+            if (toTag != null)
+            {
+                RemoveReferences();
+
+                MyTrSensorTag.TagId = toTag.TagId;
+                MyTrSensorTag.CustomerId = toCustomer.CustomerId;
+                eFDbContext.Modified(MyTrSensorTag);
+                eFDbContext.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// The customer's TR sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.TrSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All TR sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.TrSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyTrSensorTag.TrSensorTagId;
+            eFDbContext.TrLoglines.RemoveRange(eFDbContext.TrLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            // The data of the sensor tag must be recalculated, which is triggered through the message broker.
+
+            // So, the recalcData module requires an dummy object in order for the following logic to work:
+            var dataAndSensorBrokerMsg = new DataAndSensorBrokerMsg
+            {
+                MySensorTagType = SensorTagType.TR,
+                TypeOfData = TypeOfDataInBrokerMsg.LatestCalcDataRecalculated,
+                SensorTagId = MyTrSensorTag.TrSensorTagId
+            };
+
+            // This also includes changing the status of the Sensor to Unprocessed
+            MyTrSensorTag.MyProcessingState = SensorTagProcessingState.Unprocessed;
+
+            eFDbContext.Modified(MyTrSensorTag);
+            eFDbContext.SaveChanges();
+
+            // Send the message forward
+            MsgBrokerSender msgBrokerSender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech,
+                "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr, msgBrokerStoredConfig.AzureBusConnectionString);
+            
+            // The message is serialized as bytes, and the sender's return value is logged only
+            // when it is not null.
+            var dataBytes = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(dataAndSensorBrokerMsg);
+            var msg = $"Selected Msg Broker sender forwards sensorTagType = '{dataAndSensorBrokerMsg.MySensorTagType}' with sensor tag id = '{dataAndSensorBrokerMsg.SensorTagId}'";
+            
+            var retVal = msgBrokerSender.ForwardReceivedMsg(dataBytes, msg, "RawDataFileHandler",
+                LogSeverity.Debug);
+            
+            if (retVal != null)
+                MWebLogger.Log(repository, DateTime.UtcNow, LogSeverity.Debug, Helper.System, retVal);
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyTrSensorTag.TrSensorTagId;
+            return eFDbContext.TrLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// TR sensors make no intensive measurements, so every line in the range is listed,
+        /// oldest first, whatever includeIntensiveMeasurement says.
+        /// </summary>
+        public List<IntensivInfo> GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDBAsNoTracking(DateTime firstDateTime, DateTime lastDateTime, bool includeIntensiveMeasurement, out bool exceptionWasThrown)
+        {
+            exceptionWasThrown = false;
+            int sensorTagId = MyTrSensorTag.TrSensorTagId;
+            try
+            {
+                return eFDbContext.TrLoglines
+                    .Where(pll => pll.ProbeId == sensorTagId && pll.ReceivedTime >= firstDateTime && pll.ReceivedTime <= lastDateTime)
+                    .OrderBy(pll => pll.ReceivedTime)
+                    .AsNoTracking()
+                    .ToList()
+                    .Select(pll => new IntensivInfo { ReceivedTime = pll.ReceivedTime, MyMeasurementType = pll.MeasurementTypes })
+                    .ToList();
+            }
+            catch (Exception ex)
+            {
+                string msg = "Warning: Exception when requesting GetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB using sensor tag id: " + sensorTagId + ": " + ex.ToString();
+                MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, msg);
+                exceptionWasThrown = true;
+                SetAndStoreBitInDetectedSQLErrors(ErrorContants.ErrGetAllIntensivInfoFromLoggerlinesTimelyOrderedFromDB);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The TR monitor module whose selected component is this sensor tag.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            int sensorTagId = MyTrSensorTag.TrSensorTagId;
+            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.MySelectedCompentType == SelectedComponentType.TRMonitor_1 && p.MyComponentId == sensorTagId).FirstOrDefault();
+            if (trMonitorModule != null)
+            {
+                loggerId = trMonitorModule.TrMonitorModuleId;
+                connectedModuletype = ConnectedModuletype.TrMonitorModule;
+                return true;
+            }
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForTrSensorTag c0, out CalculatedDataForTrSensorTag c7, out CalculatedDataForTrSensorTag c30, out CalculatedDataForTrSensorTag cAll, out CalculatedDataForTrSensorTag cAlarm, out CalculatedDataForTrSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyTrSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyTrSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyTrSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyTrSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyTrSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyTrSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyTrSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.TrSensorTagAlarms.Find(MyTrSensorTag.MyProbeAlarmId1.Value) : null;
+        }
     }
 }

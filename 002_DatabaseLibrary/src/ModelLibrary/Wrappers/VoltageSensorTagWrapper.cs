@@ -81,6 +81,7 @@ namespace ModelLibrary.Wrappers
 
         public int? CustomerId
         {
+            get { return MyVoltageSensorTag?.CustomerId; }
             // The setter ignores its value, so the customer can only change through MoveSensor or
             // AddNewSensorToNotDefTag.
             set { }
@@ -1541,5 +1542,108 @@ namespace ModelLibrary.Wrappers
             return eFDbContext.VoltLoglines.Where(p => p.ProbeId == MyVoltageSensorTag.SensorTagId).Count<VoltLogline>();
         }
         #endregion
+
+        /// <summary>
+        /// The customer's voltage sensor tags that still sit under the not-defined tag (the default
+        /// tag of the default pipeline), ordered by serial number; empty when that tag does not
+        /// exist.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorsFromNotDefTag(int myCustomerId)
+        {
+            Tag notDefTag = repository.GetTag(myCustomerId, Helper.DeFaultPipelineTag, Helper.DeFaultPipelineTag);
+            if (notDefTag == null)
+            {
+                return new List<ISensorTag>();
+            }
+            int notDefTagId = notDefTag.TagId;
+            return eFDbContext.VoltageSensorTags.Where(p => p.CustomerId == myCustomerId && p.TagId == notDefTagId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// All voltage sensor tags of the customer, ordered by serial number.
+        /// </summary>
+        public List<ISensorTag> GetAllSensorTags(int myCustomerId)
+        {
+            return eFDbContext.VoltageSensorTags.Where(p => p.CustomerId == myCustomerId).OrderBy(p => p.SerialNo).ToList().Cast<ISensorTag>().ToList();
+        }
+
+        /// <summary>
+        /// Deletes this tag's lines from startTime up to and including endTime in one save, then
+        /// marks the tag and tells the data processor in the same way as DeleteLoggerLine does.
+        /// </summary>
+        public void DeleteLoggerLines(IMsgBrokerStoredConfig msgBrokerStoredConfig, DateTime startTime, DateTime endTime, int customerId, string userName, Guid? userID)
+        {
+            int sensorTagId = MyVoltageSensorTag.VoltageSensorTagId;
+            eFDbContext.VoltLoglines.RemoveRange(eFDbContext.VoltLoglines.Where(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime));
+            eFDbContext.SaveChanges();
+
+            DataAndSensorBrokerMsg queueElement = new DataAndSensorBrokerMsg
+            {
+                MySensorTagType = SensorTagType.Voltage,
+                TypeOfData = TypeOfDataInBrokerMsg.JustBeenModified,
+                SensorTagId = MyVoltageSensorTag.VoltageSensorTagId
+            };
+
+            // The tag is marked Modified in the database before the message is sent, so the
+            // raw-data file handler sees the new state when it processes the message.
+            MyVoltageSensorTag.MyProcessingState = SensorTagProcessingState.Modified;
+            eFDbContext.Modified(MyVoltageSensorTag);
+            eFDbContext.SaveChanges();
+
+            // Message for raw data file handler to refresh output files.
+            MsgBrokerSender messageSender = new MsgBrokerSender(msgBrokerStoredConfig.MySelectedMessageBrokerTech, "TrRawData", msgBrokerStoredConfig.AzureBusQueueNameTr, msgBrokerStoredConfig.AzureBusConnectionString);
+            byte[] msgAsByteArray = ObjectToByteHandler<DataAndSensorBrokerMsg>.ObjectToByteArray(queueElement);
+            var msgX = "Selected Msg Broker sender forwards sensorTagType = '" + queueElement.MySensorTagType + "' " + "with sensor tag id = '" + queueElement.SensorTagId + "'";
+
+            // The message is built and sent even when sending may fail. A non-null return value is
+            // only logged as information.
+            string originalMsg = messageSender.ForwardReceivedMsg(msgAsByteArray, msgX, "RawDataFileHandler", LogSeverity.Information);
+
+            if (originalMsg != null)
+            {
+                MWebLogger.Log(this.repository, DateTime.UtcNow, LogSeverity.Information, Helper.System, originalMsg);
+            }
+        }
+
+        /// <summary>
+        /// Number of this tag's lines from startTime up to and including endTime.
+        /// </summary>
+        public int NumberOfLoggerLines(DateTime startTime, DateTime endTime)
+        {
+            int sensorTagId = MyVoltageSensorTag.VoltageSensorTagId;
+            return eFDbContext.VoltLoglines.Count(p => p.ProbeId == sensorTagId && p.ReceivedTime >= startTime && p.ReceivedTime <= endTime);
+        }
+
+        /// <summary>
+        /// The voltage logger whose component is this sensor tag.
+        /// </summary>
+        public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
+        {
+            ProvideReferencesToRemoteUnits(out IclModule iclModule, out Icl icl, out VoltageLogger voltageLogger);
+            if (voltageLogger != null)
+            {
+                loggerId = voltageLogger.VoltageLoggerId;
+                connectedModuletype = ConnectedModuletype.VoltageLogger;
+                return true;
+            }
+            loggerId = 0;
+            connectedModuletype = ConnectedModuletype.NotSet;
+            return false;
+        }
+
+        /// <summary>
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
+        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// </summary>
+        private void GetCalculatedDataFromDb(out CalculatedDataForVoltSensorTag c0, out CalculatedDataForVoltSensorTag c7, out CalculatedDataForVoltSensorTag c30, out CalculatedDataForVoltSensorTag cAll, out CalculatedDataForVoltSensorTag cAlarm, out CalculatedDataForVoltSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
+        {
+            c0 = MyVoltageSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe0Days.Value) : null;
+            c7 = MyVoltageSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe7Days.Value) : null;
+            c30 = MyVoltageSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe30Days.Value) : null;
+            cAll = MyVoltageSensorTag.CalculatedDataForProbeAll.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbeAll.Value) : null;
+            cAlarm = MyVoltageSensorTag.CalculatedDataForProbeAlarm30days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbeAlarm30days.Value) : null;
+            cSetAlarm = MyVoltageSensorTag.CalculatedDataForProbeShowSetAlarms.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbeShowSetAlarms.Value) : null;
+            probeAlarm = MyVoltageSensorTag.MyProbeAlarmId1.HasValue ? eFDbContext.VoltageSensorTagAlarms.Find(MyVoltageSensorTag.MyProbeAlarmId1.Value) : null;
+        }
     }
 }

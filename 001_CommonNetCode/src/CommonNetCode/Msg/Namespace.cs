@@ -1,0 +1,4 @@
+// Namespace imported by IEllanexWrapper.cs and ISensorTagAccessAndMaintenance.cs; none of the first commit's files uses a type of it, so it declares none.
+namespace CommonNetCode.Msg
+{
+}

@@ -1,0 +1,4 @@
+// Namespace imported by MasterlinkWrapper.cs; none of the first commit's files uses a type of it, so it declares none.
+namespace ModelLibrary.Functions
+{
+}
