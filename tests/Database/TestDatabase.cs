@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using DatabaseLibrary.ModelLibrary;
+using DatabaseLibrary.Repositories;
+using Stubs.DatabaseStandIn;
+using Xunit;
+
+namespace ProjectLibraries.Tests.Database
+{
+    /// <summary>
+    /// Every test that opens EFDbContext is in this collection: the stand-in's database file is one
+    /// setting for the whole process, so those tests must not run in parallel.
+    /// </summary>
+    [CollectionDefinition("Database", DisableParallelization = true)]
+    public class DatabaseCollection
+    {
+    }
+
+    public static class TestDatabase
+    {
+        private static readonly string Folder = Path.Combine(Path.GetTempPath(), "projectlibraries-tests");
+        private static string template;
+        private static bool loggerStarted;
+
+        /// <summary>
+        /// Points every new EFDbContext at a new database file with the full schema: a copy of a
+        /// file whose tables were made once per process from EFDbContext's model.
+        /// </summary>
+        public static string Fresh()
+        {
+            Directory.CreateDirectory(Folder);
+            if (template == null)
+            {
+                string first = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".template.db");
+                SqliteStandIn.Install(first);
+                using (var context = new EFDbContext())
+                    SqliteStandIn.CreateSchemaIfNew(context);
+                template = first;
+            }
+            string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(template, path);
+            SqliteStandIn.Install(path);
+            return path;
+        }
+
+        /// <summary>
+        /// MWebLogger can be started once per process (its severity map stays for the process); its
+        /// LogSetting row goes into the database current at the first call. Default settings: every
+        /// severity on except Debug.
+        /// </summary>
+        public static void StartLogger()
+        {
+            if (loggerStarted)
+                return;
+            MWebLogger.StartMweblogger(new UnitOfWork(new EFDbContext()));
+            loggerStarted = true;
+        }
+    }
+}
