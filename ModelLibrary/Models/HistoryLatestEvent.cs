@@ -11,6 +11,8 @@ namespace ModelLibrary.Models
     /// </summary>
     public class HistoryLatestEvent
     {
+        // The table's identity key (frontPage migration); without [Key] EF would take "Id" as the key.
+        [Key]
         public int HistoryLatestEventId { get; set; }
         public int Id { get; set; }
         public DateTime? created { get; set; }
