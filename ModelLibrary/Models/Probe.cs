@@ -52,8 +52,11 @@ namespace ModelLibrary.Models
         public double? Temp { get; set; }
         public ProbeTypes MyProbeType { get; set; }
         public bool ThicknessAlarmEnabled { get; set; }
-        public int? FirstLogLine { get; set; }
-        public int? LatestLogLine { get; set; }
+        /// <summary>ProbeWrapper reads the first and latest line under these names and stores them in the columns below.</summary>
+        [NotMapped]
+        public int? FirstLogLine { get { return FirstProbeLogLine; } set { FirstProbeLogLine = value; } }
+        [NotMapped]
+        public int? LatestLogLine { get { return LatestProbeLogLine; } set { LatestProbeLogLine = value; } }
         public int? FirstProbeLogLine { get; set; }
         public int? LatestProbeLogLine { get; set; }
         public bool MissToUpdateCalculatedData { get; set; }
