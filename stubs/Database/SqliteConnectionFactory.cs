@@ -11,7 +11,10 @@ namespace Stubs.DatabaseStandIn
     /// Makes the connection for every context built by name (EFDbContext's parameterless
     /// constructor). Options: BinaryGUID=False stores Guids as text so Guid parameters match,
     /// DateTimeKind=Utc reads times back as UTC as the code compares them, Foreign Keys=True
-    /// enforces the model's foreign keys.
+    /// enforces the model's foreign keys. Enlist=False keeps connections out of a TransactionScope:
+    /// EF opens a new connection for each query or save, and SQLite can't share one transaction
+    /// between them (the second connection's BEGIN waits on the first one's lock until "database
+    /// is locked"), so on the stand-in each SaveChanges commits in its own transaction.
     /// </summary>
     public class SqliteConnectionFactory : IDbConnectionFactory
     {
@@ -22,6 +25,7 @@ namespace Stubs.DatabaseStandIn
             builder.BinaryGUID = false;
             builder.DateTimeKind = DateTimeKind.Utc;
             builder.ForeignKeys = true;
+            builder.Enlist = false;
             return builder.ConnectionString;
         }
 

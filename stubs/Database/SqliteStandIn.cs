@@ -53,6 +53,9 @@ namespace Stubs.DatabaseStandIn
                         if (!(DbConfiguration.DependencyResolver.GetService(typeof(IDbConnectionFactory), null) is SqliteConnectionFactory))
                             throw;
                     }
+                    // SQL Server's CHARINDEX, which EF's SQLite provider emits for string.Contains,
+                    // on every connection opened from now on.
+                    System.Data.SQLite.SQLiteFunction.RegisterFunction(typeof(SqliteCharIndexFunction));
                     installed = true;
                 }
             }

@@ -12,14 +12,24 @@ namespace ProjectLibraries.Tests.Database
     /// setting for the whole process, so those tests must not run in parallel.
     /// </summary>
     [CollectionDefinition("Database", DisableParallelization = true)]
-    public class DatabaseCollection
+    public class DatabaseCollection : ICollectionFixture<DatabaseFiles>
     {
+    }
+
+    /// <summary>Removes this run's database files once the collection's tests are done.</summary>
+    public class DatabaseFiles : IDisposable
+    {
+        public void Dispose()
+        {
+            TestDatabase.DeleteFiles();
+        }
     }
 
     public static class TestDatabase
     {
         private static readonly string Folder = Path.Combine(Path.GetTempPath(), "projectlibraries-tests");
         private static string template;
+        private static readonly System.Collections.Generic.List<string> made = new System.Collections.Generic.List<string>();
         private static bool loggerStarted;
 
         /// <summary>
@@ -32,6 +42,7 @@ namespace ProjectLibraries.Tests.Database
             if (template == null)
             {
                 string first = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".template.db");
+                made.Add(first);
                 SqliteStandIn.Install(first);
                 using (var context = new EFDbContext())
                     SqliteStandIn.CreateSchemaIfNew(context);
@@ -39,8 +50,19 @@ namespace ProjectLibraries.Tests.Database
             }
             string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".db");
             File.Copy(template, path);
+            made.Add(path);
             SqliteStandIn.Install(path);
             return path;
+        }
+
+        internal static void DeleteFiles()
+        {
+            foreach (string file in made)
+            {
+                try { File.Delete(file); } catch (IOException) { }
+            }
+            made.Clear();
+            template = null;
         }
 
         /// <summary>

@@ -36,9 +36,8 @@ namespace DatabaseLibrary.Repositories
                 var mLinkEmailId = mLinkEmail.MLinkEmailId;
                 var mailEntry = eFDbContext.MLinkEmails.Find(mLinkEmail.MLinkEmailId);
 
-				// The incoming entity's key is cleared here, so the copy on the next lines sets
-				// mailEntry.MLinkEmailId to 0 rather than keeping the id that was looked up; keep
-				// this order in mind before moving either line.
+				// The incoming entity's key is cleared here; the stored row keeps the id that was
+				// looked up (its key is not copied below).
 				mLinkEmail.MLinkEmailId = 0;
                 if (mailEntry != null)
                 {
@@ -46,7 +45,6 @@ namespace DatabaseLibrary.Repositories
                     mailEntry.From = mLinkEmail.From;
                     mailEntry.MldFile = mLinkEmail.MldFile;
                     mailEntry.MldFileName = mLinkEmail.MldFileName;
-                    mailEntry.MLinkEmailId = mLinkEmail.MLinkEmailId;
                     mailEntry.MLinkId = mLinkEmail.MLinkId;
                     mailEntry.Probe1SN = mLinkEmail.Probe1SN;
                     mailEntry.Probe2SN = mLinkEmail.Probe2SN;

@@ -317,13 +317,13 @@ namespace DatabaseLibrary.Repositories
 
     public void DelCustomer(IMsgBrokerStoredConfig msgBrokerStoredConfig, Customer customer)
     {
-      // Lookups for modems and sensor tags go through this unit of work, while every delete runs
-      // on dbctx and is committed there.
-      IUnitOfWork unitOfWork = new UnitOfWork(new EFDbContext());
       if (customer != null)
       {
         using (EFDbContext dbctx = new EFDbContext())
         {
+          // Lookups for modems and sensor tags go through a unit of work on dbctx, the context
+          // every delete runs on and is committed in, so the wrappers can remove what it found.
+          IUnitOfWork unitOfWork = new UnitOfWork(dbctx);
           Customer cust = dbctx.Custumers.Find(customer.CustomerId);
           // Dependent records are deleted first and the customer row last, so no remaining row
           // still points at the customer when it is removed.
