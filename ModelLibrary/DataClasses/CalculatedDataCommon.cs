@@ -452,7 +452,7 @@ namespace ModelLibrary.DataClasses
             calculatedData.SetUpTime = latestLoggerline.ReceivedTime;
 
             if (sensorTagWrapper is ISensorTagLoggerlineAccess access
-                && access.DetailsForConnectedLogger(out int loggerId, out Models.ConnectedModuletype connectedModuletype))
+                && ConnectedLogger(access, out int loggerId, out Models.ConnectedModuletype connectedModuletype))
             {
                 calculatedData.SetupText = $"Connected to {connectedModuletype}, id {loggerId}; latest data from {latestLoggerline.dataSource}";
                 calculatedData.ShowLinkToRmu = true;
@@ -463,6 +463,24 @@ namespace ModelLibrary.DataClasses
                 calculatedData.ShowLinkToRmu = false;
             }
             calculatedData.SetupTextError = null;
+        }
+
+        /// <summary>
+        /// The wrapper's DetailsForConnectedLogger; the wrappers of sensor types that have no
+        /// connected logger (Ga, Re, Earth) throw NotImplementedException there, which counts as none.
+        /// </summary>
+        private static bool ConnectedLogger(ISensorTagLoggerlineAccess access, out int loggerId, out Models.ConnectedModuletype connectedModuletype)
+        {
+            try
+            {
+                return access.DetailsForConnectedLogger(out loggerId, out connectedModuletype);
+            }
+            catch (NotImplementedException)
+            {
+                loggerId = 0;
+                connectedModuletype = Models.ConnectedModuletype.NotSet;
+                return false;
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using ModelLibrary.Interfaces;
 using ModelLibrary.Models;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace DatabaseLibrary.DataClasses
@@ -62,8 +63,48 @@ namespace DatabaseLibrary.DataClasses
         }
 
 
+        /// <summary>
+        /// Reads the upload's text, one reading per line with ';' between the fields. The first
+        /// line names the columns: the serial number, the time (UTC) and then AcmLogline
+        /// quantities, e.g. "SerialNo;ReceivedTime;Edc;Uac"; a value may carry its unit
+        /// ("-850 mV"), and an empty or unreadable value is left null. Each serial number is
+        /// listed once and kept on its lines as SensorDetails. A line without serial number or
+        /// readable time, or with another number of fields, is reported through callbackLog and
+        /// left out, and makes the upload not valid.
+        /// </summary>
         public void Set(RawDataUpload rawDataUpload, CallbackLog callbackLog)
         {
+            CustomerId = rawDataUpload.CustomerId;
+            string[] rows = (rawDataUpload.ContentConvertedToJsonString ?? "").Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            IsValid = rows.Length > 1;
+            if (!IsValid)
+            {
+                callbackLog?.Invoke("The CSV upload holds no data lines");
+                return;
+            }
+            string[] columns = rows[0].Split(';').Select(c => c.Trim()).ToArray();
+            for (int i = 1; i < rows.Length; i++)
+            {
+                string[] fields = rows[i].Split(';');
+                DateTime time;
+                if (fields.Length != columns.Length || fields.Length < 2 || fields[0].Trim().Length == 0 ||
+                    !DateTime.TryParse(fields[1], CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out time))
+                {
+                    IsValid = false;
+                    callbackLog?.Invoke("Line " + (i + 1) + " of the CSV upload cannot be read: " + rows[i]);
+                    continue;
+                }
+                string sn = fields[0].Trim();
+                AddSerialNb(sn);
+                var acmLogline = new AcmLogline { ReceivedTime = time, SensorDetails = sn, dataSource = DataSource.ManualUploadWebPage };
+                for (int c = 2; c < columns.Length; c++)
+                {
+                    var property = typeof(AcmLogline).GetProperty(columns[c]);
+                    if (property != null && property.PropertyType == typeof(double?))
+                        property.SetValue(acmLogline, ExtractNb(fields[c]));
+                }
+                acmLoglines.Add(acmLogline);
+            }
         }
 
 

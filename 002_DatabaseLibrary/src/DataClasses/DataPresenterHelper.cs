@@ -74,9 +74,8 @@ namespace DatabaseLibrary.DataClasses
                 foreach (var item in thicknessTimeList)
                 {
                     xValCorrSpeedList.Add(item);
-                    // This evaluates from the first point's time, but the fit used dtStart as
-                    // origin. The two only match when the first point lies exactly at dtStart.
-                    yValCorrSpeedList.Add(n * (item.Ticks - thicknessTimeList[0].Ticks) + m);
+                    // Evaluated from dtStart, the origin the fit used.
+                    yValCorrSpeedList.Add(n * (item.Ticks - dtStart.Ticks) + m);
                 }
             }
             catch (Exception e)

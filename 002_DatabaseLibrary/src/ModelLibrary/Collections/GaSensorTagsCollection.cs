@@ -28,7 +28,7 @@ namespace DatabaseLibrary.ModelLibrary.Collections
         {
             var res = colOfRepos.EFDbContext.GaSensorTags
                 .Where(p => p.CustomerId == customerId)
-                .OrderBy(p => p.SerialNo)
+                .OrderBy(p => p.SerialNo).AsEnumerable()
                 .Cast<ISensorTag>()
                 .ToList();
             return res;

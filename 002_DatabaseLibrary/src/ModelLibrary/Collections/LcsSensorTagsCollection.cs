@@ -28,7 +28,7 @@ namespace DatabaseLibrary.ModelLibrary.Collections
             return
                 this.colOfRepos.EFDbContext.LcsSensorTags
                     .Where(p => p.CustomerId == customerId)
-                    .OrderBy(p => p.SerialNo)
+                    .OrderBy(p => p.SerialNo).AsEnumerable()
                     .Cast<ISensorTag>()
                     .ToList();
         }

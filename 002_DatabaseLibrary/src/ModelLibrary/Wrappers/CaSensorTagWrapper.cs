@@ -1529,11 +1529,14 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
-        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through a
+        /// short-lived context: AddCalculatedDataForSensor clears the key of the row it is given,
+        /// which the wrapper's context must not be tracking. A reference that is not set, or that
+        /// points at no row, gives null.
         /// </summary>
         private void GetCalculatedDataFromDb(out CalculatedDataForCaSensorTag c0, out CalculatedDataForCaSensorTag c7, out CalculatedDataForCaSensorTag c30, out CalculatedDataForCaSensorTag cAll, out CalculatedDataForCaSensorTag cAlarm, out CalculatedDataForCaSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
         {
+            using var eFDbContext = new DatabaseLibrary.Repositories.EFDbContext();
             c0 = MyCaSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe0Days.Value) : null;
             c7 = MyCaSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe7Days.Value) : null;
             c30 = MyCaSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForCaSensorTags.Find(MyCaSensorTag.CalculatedDataForProbe30Days.Value) : null;

@@ -1403,11 +1403,14 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
-        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through a
+        /// short-lived context: AddCalculatedDataForSensor clears the key of the row it is given,
+        /// which the wrapper's context must not be tracking. A reference that is not set, or that
+        /// points at no row, gives null.
         /// </summary>
         private void GetCalculatedDataFromDb(out CalculatedDataForGaSensorTag c0, out CalculatedDataForGaSensorTag c7, out CalculatedDataForGaSensorTag c30, out CalculatedDataForGaSensorTag cAll, out CalculatedDataForGaSensorTag cAlarm, out CalculatedDataForGaSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
         {
+            using var eFDbContext = new DatabaseLibrary.Repositories.EFDbContext();
             c0 = MyGaSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe0Days.Value) : null;
             c7 = MyGaSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe7Days.Value) : null;
             c30 = MyGaSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForGaSensorTags.Find(MyGaSensorTag.CalculatedDataForProbe30Days.Value) : null;

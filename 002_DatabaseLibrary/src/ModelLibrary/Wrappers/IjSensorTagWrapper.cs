@@ -1464,11 +1464,14 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
-        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through a
+        /// short-lived context: AddCalculatedDataForSensor clears the key of the row it is given,
+        /// which the wrapper's context must not be tracking. A reference that is not set, or that
+        /// points at no row, gives null.
         /// </summary>
         private void GetCalculatedDataFromDb(out CalculatedDataForIjSensorTag c0, out CalculatedDataForIjSensorTag c7, out CalculatedDataForIjSensorTag c30, out CalculatedDataForIjSensorTag cAll, out CalculatedDataForIjSensorTag cAlarm, out CalculatedDataForIjSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
         {
+            using var eFDbContext = new DatabaseLibrary.Repositories.EFDbContext();
             c0 = MyIjSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe0Days.Value) : null;
             c7 = MyIjSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe7Days.Value) : null;
             c30 = MyIjSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForIjSensorTags.Find(MyIjSensorTag.CalculatedDataForProbe30Days.Value) : null;

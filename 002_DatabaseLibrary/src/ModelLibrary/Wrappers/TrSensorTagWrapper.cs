@@ -1365,17 +1365,18 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Unlinks the TR monitor module whose selected component is this tag, so the module no
-        /// longer reports into it.
+        /// Unlinks the TR monitor module that reports into this tag (LastReportedSensorTagId: its
+        /// selected component is not a stored column), so the module no longer reports into it.
         /// </summary>
         public void RemoveReferences()
         {
             int sensorTagId = MyTrSensorTag.TrSensorTagId;
-            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.MySelectedCompentType == SelectedComponentType.TRMonitor_1 && p.MyComponentId == sensorTagId).FirstOrDefault();
+            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.LastReportedSensorTagId == sensorTagId).FirstOrDefault();
             if (trMonitorModule != null)
             {
                 trMonitorModule.MyComponentId = null;
                 trMonitorModule.MySelectedCompentType = SelectedComponentType.None;
+                trMonitorModule.LastReportedSensorTagId = 0;
                 eFDbContext.Modified(trMonitorModule);
                 eFDbContext.SaveChanges();
             }
@@ -1503,12 +1504,12 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// The TR monitor module whose selected component is this sensor tag.
+        /// The TR monitor module that reports into this sensor tag (LastReportedSensorTagId).
         /// </summary>
         public bool DetailsForConnectedLogger(out int loggerId, out ConnectedModuletype connectedModuletype)
         {
             int sensorTagId = MyTrSensorTag.TrSensorTagId;
-            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.MySelectedCompentType == SelectedComponentType.TRMonitor_1 && p.MyComponentId == sensorTagId).FirstOrDefault();
+            TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Where(p => p.LastReportedSensorTagId == sensorTagId).FirstOrDefault();
             if (trMonitorModule != null)
             {
                 loggerId = trMonitorModule.TrMonitorModuleId;

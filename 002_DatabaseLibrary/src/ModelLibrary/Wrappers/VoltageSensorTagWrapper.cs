@@ -1632,11 +1632,14 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Reads the six calculated-data rows and the alarm row the tag refers to, through this
-        /// wrapper's context. A reference that is not set, or that points at no row, gives null.
+        /// Reads the six calculated-data rows and the alarm row the tag refers to, through a
+        /// short-lived context: AddCalculatedDataForSensor clears the key of the row it is given,
+        /// which the wrapper's context must not be tracking. A reference that is not set, or that
+        /// points at no row, gives null.
         /// </summary>
         private void GetCalculatedDataFromDb(out CalculatedDataForVoltSensorTag c0, out CalculatedDataForVoltSensorTag c7, out CalculatedDataForVoltSensorTag c30, out CalculatedDataForVoltSensorTag cAll, out CalculatedDataForVoltSensorTag cAlarm, out CalculatedDataForVoltSensorTag cSetAlarm, out ISensorAlarm probeAlarm)
         {
+            using var eFDbContext = new DatabaseLibrary.Repositories.EFDbContext();
             c0 = MyVoltageSensorTag.CalculatedDataForProbe0Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe0Days.Value) : null;
             c7 = MyVoltageSensorTag.CalculatedDataForProbe7Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe7Days.Value) : null;
             c30 = MyVoltageSensorTag.CalculatedDataForProbe30Days.HasValue ? eFDbContext.CalculatedDataForVoltSensorTags.Find(MyVoltageSensorTag.CalculatedDataForProbe30Days.Value) : null;
