@@ -8,9 +8,8 @@ namespace ModelLibrary.Helpers
     /// <summary>
     /// Reads the host program's settings. They are kept in a JSON file holding one flat object,
     /// e.g. { "ShowMemoryConsumption": "false", "HeavyDataTrace": "false", "ServerName": "..." }.
-    /// The file is the one named by SettingsFilePath when the host has set it, otherwise the one
-    /// named by the environment variable PROJECTLIBRARIES_SETTINGS, otherwise settings.json beside
-    /// the program. The file is read again when it changes.
+    /// The file is the one named by the environment variable PROJECTLIBRARIES_SETTINGS, otherwise
+    /// settings.json beside the program. The file is read again when it changes.
     /// </summary>
     public static class ConfigFileWrapper
     {
@@ -20,32 +19,9 @@ namespace ModelLibrary.Helpers
         public const string SettingsFileEnvironmentVariable = "PROJECTLIBRARIES_SETTINGS";
 
         private static readonly object settingsLock = new object();
-        private static string settingsFilePath;
         private static string loadedPath;
         private static DateTime loadedWriteTime;
         private static Dictionary<string, string> settings = new Dictionary<string, string>();
-
-        /// <summary>
-        /// Path of the settings file, set by the host program at start-up.
-        /// </summary>
-        public static string SettingsFilePath
-        {
-            get
-            {
-                lock (settingsLock)
-                {
-                    return settingsFilePath;
-                }
-            }
-            set
-            {
-                lock (settingsLock)
-                {
-                    settingsFilePath = value;
-                    loadedPath = null;
-                }
-            }
-        }
 
         /// <summary>
         /// Returns the setting's value as text (true/false and numbers as written in the file), or
@@ -68,10 +44,6 @@ namespace ModelLibrary.Helpers
 
         private static string GivePath()
         {
-            if (!string.IsNullOrEmpty(settingsFilePath))
-            {
-                return settingsFilePath;
-            }
             string fromEnvironment = Environment.GetEnvironmentVariable(SettingsFileEnvironmentVariable);
             if (!string.IsNullOrEmpty(fromEnvironment))
             {
