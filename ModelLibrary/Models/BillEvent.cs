@@ -45,23 +45,14 @@ namespace ModelLibrary.Models
         public int? NbOfLoglines { get; set; }
         public NbOfLoglinesForPeriod? NbOfLinesForPeriod { get; set; }
         public DateTime? NbOfLinesTime { get; set; }
-        [NotMapped]
         public int CustomerId { get; set; }
-        [NotMapped]
         public string LoginName { get; set; }
-        [NotMapped]
         public DateTime TimeForEvent { get; set; }
-        [NotMapped]
         public BillEventType MyBillEventType { get; set; }
-        [NotMapped]
         public SensorTagType WebApiSensortype { get; set; }
-        [NotMapped]
         public RmuType MyRmuType { get; set; }
-        [NotMapped]
         public string RmuSerialNumber { get; set; }
-        [NotMapped]
         public int MyLifeCycleStatus { get; set; }
-        [NotMapped]
         public string SubscriptionCategory { get; set; }
     }
 }

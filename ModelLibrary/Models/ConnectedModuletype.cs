@@ -7,16 +7,17 @@ namespace ModelLibrary.Models
         AlreadyRegistered,
         UnKnown,
         ICL,
-        ICL_02i,
-        ICL_Module,
-        ICL_PortEx,
         iclModuleWithOneProbe,
         IclModuleProbe1AndProbe2,
         IclModuleProbe1AndVoltage,
         TwoProbeModule,
         VoltageLogger,
-        VOL,
         TrMonitorModule,
-        TrMonitor_CC1,
+        // The names GetLoggerHandler.GetLogger switches on, for the module types MasterlinkWrapper stores.
+        ICL_02i = iclModuleWithOneProbe,
+        VOL = VoltageLogger,
+        ICL_Module = IclModuleProbe1AndProbe2,
+        ICL_PortEx = IclModuleProbe1AndVoltage,
+        TrMonitor_CC1 = TrMonitorModule,
     }
 }

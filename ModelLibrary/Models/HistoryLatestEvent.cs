@@ -28,23 +28,14 @@ namespace ModelLibrary.Models
         public DateTime? InfoOnMasterlinkAdminRecTime { get; set; }
         [StringLength(256)]
         public string InfoOnMasterlinkAdminPage { get; set; }
-        [NotMapped]
         public int MasterlinkSocketId { get; set; }
-        [NotMapped]
         public string HistWarningAdded { get; set; }
-        [NotMapped]
         public DateTime? HistWarningAddedTime { get; set; }
-        [NotMapped]
         public string HistErrorAdded { get; set; }
-        [NotMapped]
         public DateTime? HistErrorAddedTime { get; set; }
-        [NotMapped]
         public string EWiCodeAdded { get; set; }
-        [NotMapped]
         public DateTime? EWiCodeAddedTime { get; set; }
-        [NotMapped]
         public string MsgCodeAdded { get; set; }
-        [NotMapped]
         public DateTime? MsgCodeAddedTime { get; set; }
     }
 }

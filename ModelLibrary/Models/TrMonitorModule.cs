@@ -64,15 +64,10 @@ namespace ModelLibrary.Models
         public bool EnableAlarmPower { get; set; }
         public bool EnableAlarmTamper { get; set; }
         public int PrimaryPwrConversionFactor { get; set; }
-        [NotMapped]
         public int CustomerId { get; set; }
-        [NotMapped]
         public SelectedComponentType MySelectedCompentType { get; set; }
-        [NotMapped]
         public int? MyComponentId { get; set; }
-        [NotMapped]
         public string LoggerSN { get; set; }
-        [NotMapped]
         public int? MyModemId { get; set; }
     }
 }

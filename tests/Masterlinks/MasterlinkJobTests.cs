@@ -151,7 +151,32 @@ namespace ProjectLibraries.Tests.Masterlinks
         }
 
         [Fact]
-        public void LoggerUnderUnknownCustomer_IsTakenOverFromItsMasterlink_AndReachesItsTag()
+        public void NewTrMonitorModule_IsCreatedAndLinked_AndRefusedToAnotherCustomersMasterlink()
+        {
+            NewMasterlink("ML-U", null);
+            MasterlinkWrapper w = NewMasterlink("ML-1", AddCustomer("B"));
+            MasterlinkWrapper other = NewMasterlink("ML-2", AddCustomer("A"));
+            string user = null, trace = "";
+            var prio = StatusPriorityEnum.Neutral_Normal;
+
+            Assert.True(w.UpdateReferencesToTheNewModule(ConnectedModuletype.TrMonitorModule, "TRM-1", ref user, ref trace, ref prio));
+            Assert.False(other.UpdateReferencesToTheNewModule(ConnectedModuletype.TrMonitorModule, "TRM-1", ref user, ref trace, ref prio));
+
+            Assert.Equal("Error: TR Monitor module already in use", user);
+            Assert.Contains("already in use for customer: B", trace);
+            Fresh(c =>
+            {
+                TrMonitorModule module = c.TrMonitorModules.Single();
+                Assert.Equal(new object[] { w.MyMasterlink.CustomerId, "TRM-1", w.MyMasterlink.MasterlinkId }, new object[] { module.CustomerId, module.LoggerSN, module.MyModemId });
+                Masterlink ml = c.Masterlinks.Find(w.MyMasterlink.MasterlinkId);
+                Assert.Equal(new object[] { ConnectedModuletype.TrMonitorModule, module.TrMonitorModuleId }, new object[] { ml.MyConnectedModuletype, ml.ConnectedModuleId });
+                Assert.Equal(ConnectedModuletype.AlreadyRegistered, c.Masterlinks.Find(other.MyMasterlink.MasterlinkId).MyConnectedModuletype);
+                return 0;
+            });
+        }
+
+        [Fact]
+        public async Task LoggerUnderUnknownCustomer_IsTakenOverFromItsMasterlink_AndReachesItsTag()
         {
             MasterlinkWrapper old = NewMasterlink("ML-U", null);
             string user = null, trace = "";
@@ -166,6 +191,8 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(a.CustomerId, logger.CustomerId);
             Assert.Equal(w.MyMasterlink.MasterlinkId, logger.MasterlinkId);
             Assert.Equal(ConnectedModuletype.NoneRegistered, Fresh(c => c.Masterlinks.Find(old.MyMasterlink.MasterlinkId)).MyConnectedModuletype);
+            Masterlink stored = Fresh(c => c.Masterlinks.Find(w.MyMasterlink.MasterlinkId));
+            Assert.Same(logger, (await GetLoggerHandler.GetLogger(ctx, stored.MyConnectedModuletype, stored.ConnectedModuleId.Value)).Logger);
 
             // The logger's voltage sensor, filed under the customer's not-defined tag, is what the masterlink reaches.
             var sensor = (VoltageSensorTag)new VoltageSensorTagWrapper(ctx, repo, (VoltageSensorTag)null).FindOrAddSensor_And_UpdateCertificate(a, "VS-1", null, null);
@@ -226,14 +253,14 @@ namespace ProjectLibraries.Tests.Masterlinks
 
             Assert.Equal("The Masterlink: 'ML-1', Has been linked to the customer 'B'. The connected Voltagelogger: 'VL-1' is also moved.", text);
             Assert.Equal("VL-1", moved);
-            BillEvent[] bills = ctx.BillEvents.Local.ToArray();
-            Assert.Equal(new[] { BillEventType.RmuMove, BillEventType.RmuInstall }, bills.Select(x => x.MyBillEventType));
-            Assert.Equal(new[] { a.CustomerId, b.CustomerId }, bills.Select(x => x.CustomerId));
-            Assert.Equal(activated, bills[0].ActivationDate);
-            Assert.All(bills, x => Assert.Equal("Standard", x.SubscriptionCategory));
             Fresh(c =>
             {
-                Assert.Equal(2, c.BillEvents.Count());
+                BillEvent[] bills = c.BillEvents.OrderBy(x => x.BillEventId).ToArray();
+                Assert.Equal(new[] { BillEventType.RmuMove, BillEventType.RmuInstall }, bills.Select(x => x.MyBillEventType));
+                Assert.Equal(new[] { a.CustomerId, b.CustomerId }, bills.Select(x => x.CustomerId));
+                Assert.Equal(activated, bills[0].ActivationDate);
+                Assert.All(bills, x => Assert.Equal(new[] { "Standard", "ML-1", "op" }, new[] { x.SubscriptionCategory, x.RmuSerialNumber, x.LoginName }));
+                Assert.All(bills, x => Assert.NotEqual(default(DateTime), x.TimeForEvent));
                 Assert.Equal(b.CustomerId, c.Masterlinks.Find(w.MyMasterlink.MasterlinkId).CustomerId);
                 VoltageLogger l = c.VoltageLoggers.Single();
                 Assert.Equal(b.CustomerId, l.CustomerId);
@@ -342,14 +369,13 @@ namespace ProjectLibraries.Tests.Masterlinks
             string shortText = AddHistoryHandler.AddHistoryAndInfoToStatus(StatusInfoType.Warning, ctx, h, socket);
 
             Assert.Equal(new string('d', 60) + "..", shortText);
-            HistoryLatestEvent latest = ctx.HistoryLatestEvents.Find(socket.HistoryLatestEventId);
-            Assert.Equal(shortText, latest.HistWarningAdded);
-            Assert.Equal(t, latest.HistWarningAddedTime);
             Assert.Equal("ok..", AddHistoryHandler.AddHistoryAndInfoToStatus(StatusInfoType.Info, ctx, new History { Description = "ok", ReceivedTime = t }, socket));
-            Assert.Equal(shortText, latest.HistWarningAdded);
             Fresh(c =>
             {
-                Assert.Equal(1, c.HistoryLatestEvents.Count());
+                HistoryLatestEvent latest = c.HistoryLatestEvents.Single();
+                Assert.Equal(shortText, latest.HistWarningAdded);
+                Assert.Equal(t, latest.HistWarningAddedTime);
+                Assert.Equal(socket.MasterlinkSocketId, latest.MasterlinkSocketId);
                 Assert.Equal(latest.HistoryLatestEventId, c.MasterlinkSockets.Find(socket.MasterlinkSocketId).HistoryLatestEventId);
                 History stored = c.Historys.OrderBy(x => x.HistoryId).First();
                 Assert.Equal(9997, stored.Description.Length);
