@@ -87,6 +87,16 @@ namespace Example
         {
             IRepository repository = new Repository();
             Customer customer = repository.GetCustomer(customerName);
+
+            // The upload is decoded before a new customer is added, so bad input leaves no row behind
+            // (the container only holds the customer's id).
+            ReceivedMsgContainer container = new ReceivedMsgContainer(repository, customer != null ? customer.CustomerId : 0, null, ModemName);
+            List<ReceivedMsg> messages = container.ProcessSerializedBinaryData(content, fileType);
+            container.SetReceivedMsgs(messages);
+            ResultTimeForLatMeaAndCmdAndFailLogline latest = container.GiveMeTimeForLastesMeaAndCommandAndFailLogline(true, true);
+            output.WriteLine($"Decoded {messages.Count} messages ({string.Join(", ", messages.Select(m => m.MyHmcHead.cmd))}): "
+                + $"{container.GetNumberOfReceivedLoggerlines()} logger line messages, latest measurement {latest.LatestTime:u}, {latest.FailingLoggerLines.Count} with errors");
+
             if (customer == null)
             {
                 string error = repository.AddCustomer(new Customer() { Name = customerName });
@@ -96,13 +106,6 @@ namespace Example
                     throw new Exception("Customer '" + customerName + "' cannot be added: " + error);
                 }
             }
-
-            ReceivedMsgContainer container = new ReceivedMsgContainer(repository, customer.CustomerId, null, ModemName);
-            List<ReceivedMsg> messages = container.ProcessSerializedBinaryData(content, fileType);
-            container.SetReceivedMsgs(messages);
-            ResultTimeForLatMeaAndCmdAndFailLogline latest = container.GiveMeTimeForLastesMeaAndCommandAndFailLogline(true, true);
-            output.WriteLine($"Decoded {messages.Count} messages ({string.Join(", ", messages.Select(m => m.MyHmcHead.cmd))}): "
-                + $"{container.GetNumberOfReceivedLoggerlines()} logger line messages, latest measurement {latest.LatestTime:u}, {latest.FailingLoggerLines.Count} with errors");
 
             using (EFDbContext eFDbContext = new EFDbContext())
             {

@@ -30,19 +30,20 @@ namespace ProjectLibraries.Tests.Database
         }
 
         [Fact]
-        public void MWebLoggerLog_WritesOnlySeveritiesTheLogSettingTurnsOn()
+        public void MWebLoggerLog_WritesSeveritiesTheLogSettingTurnsOnOrHasNoSwitchFor()
         {
             TestDatabase.StartLogger();
 
             Assert.Equal(-1, MWebLogger.Log(repo, now, LogSeverity.Debug, "Acme", "debug is off"));
-            Assert.Equal(-1, MWebLogger.Log(repo, now, LogSeverity.Warning, "Acme", "no setting for it"));
+            int warning = MWebLogger.Log(repo, now.AddSeconds(2), LogSeverity.Warning, "Acme", "no switch for it");
             MWebLogger.Log(repo, now, LogSeverity.SocketInfo, "Acme", "socket ", "up");
             int truncated = MWebLogger.Log(repo, now.AddSeconds(1), LogSeverity.Info, "Acme", new string('x', 500001));
 
             MWebLog longLine = repo.GetMWebLog(truncated);
             Assert.Equal(LogSeverity.SystemError, longLine.Severity);
             Assert.StartsWith("WARNING: Truncated (500001)x", longLine.Observation);
-            Assert.Equal(2, repo.GetAllMWebLog1().Count);
+            Assert.Equal(3, repo.GetAllMWebLog1().Count);
+            Assert.Equal("no switch for it", repo.GetMWebLog(warning).Observation);
             Assert.Equal("socket up", repo.GetMWebLog(now).Observation);
         }
 
@@ -80,11 +81,11 @@ namespace ProjectLibraries.Tests.Database
             Assert.True(setting.LoginEnabled);
             Assert.False(setting.LogDebug);
 
-            Assert.Null(repo.AddLogSetting(new LogSetting { LoginEnabled = true, LogDebug = true, LogSatelliteInfo = false }));
+            Assert.Null(repo.AddLogSetting(new LogSetting { LoginEnabled = true, LogDebug = true, LogSatelliteInfo = false, LogSocketSystemError = true }));
 
             setting = repo.GetLogSetting(1);
             Assert.True(setting.LogDebug);
-            Assert.True(setting.LogSatelliteInfo);
+            Assert.Equal(new[] { false, false, false, true }, new[] { setting.LogSatelliteInfo, setting.LogSatelliteSystemError, setting.LogSocketInfo, setting.LogSocketSystemError });
         }
 
         [Fact]

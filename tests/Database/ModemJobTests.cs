@@ -187,7 +187,8 @@ namespace ProjectLibraries.Tests.Database
             Assert.Equal(new[] { 1, 2 }, hours(uow.GetAllVoltLogLinesTimelyOrdered(tagId, t0.AddHours(1), t0.AddHours(2), true, out failed)));
             Assert.Equal(new[] { 2 }, hours(uow.GetAllVoltLogLinesTimelyOrdered(tagId, t0.AddHours(1), false, out failed)));
             Assert.Equal(new[] { 0, 2 }, hours(uow.GetAllVoltLogLinesTimelyOrdered("Vs-1", id, false, out failed)));
-            Assert.Equal(new[] { 2, 1, 0 }, hours(uow.GetVoltLogLinesReverseTimelyOrdered("Vs-1", id, true, 10, out failed)));
+            Assert.Equal(new[] { 2, 1 }, hours(uow.GetVoltLogLinesReverseTimelyOrdered("Vs-1", id, true, 2, out failed)));
+            Assert.Equal(new[] { 2 }, hours(uow.GetVoltLogLinesReverseTimelyOrdered("Vs-1", id, false, 1, out failed)));
 
             Assert.Null(uow.AddVolLogLine(new VoltLogline { ProbeId = tagId, ReceivedTime = t0.AddHours(3) }, false));
             uow.SaveUnitOfWorkVoltLogline();

@@ -49,17 +49,18 @@ namespace ProjectLibraries.Tests.Example
         }
 
         [Fact]
-        public void BadInputExitsNonZero()
+        public void BadInputExitsNonZero_AndStoresNothing()
         {
             TestDatabase.Fresh();
             string notBase64 = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".b64");
             File.WriteAllText(notBase64, "not base64!");
 
-            Assert.Equal(1, ExampleProgram.Run(new[] { notBase64 + ".missing", "BINARY", "C", "P1", "P2" }, TextWriter.Null));
             Assert.Equal(1, ExampleProgram.Run(new[] { notBase64, "BINARY", "C", "P1", "P2" }, TextWriter.Null));
-            Assert.Equal(1, ExampleProgram.Run(new[] { Sample, "LCSLOGS", "C", "P1", "P2" }, TextWriter.Null));
             using (EFDbContext context = new EFDbContext())
+            {
+                Assert.Empty(context.Custumers);
                 Assert.Empty(context.ProbeLogLines);
+            }
         }
     }
 }

@@ -127,12 +127,12 @@ namespace DatabaseLibrary.ModelLibrary
         /// </summary>
         static public void Stop()
         {
-
+            if (myTimer != null)
+                myTimer.Stop();
         }
 
         /// <summary>
-        /// Copies stored flags into the map. The socket severities keep the values read at
-        /// start-up.
+        /// Copies stored flags into the map.
         /// </summary>
         static private void MyTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -146,6 +146,8 @@ namespace DatabaseLibrary.ModelLibrary
             dictionary[LogSeverity.Debug] = LogSetting.LogDebug;
             dictionary[LogSeverity.SatelliteInfo] = LogSetting.LogSatelliteInfo;
             dictionary[LogSeverity.SatelliteSystemError] = LogSetting.LogSatelliteSystemError;
+            dictionary[LogSeverity.SocketInfo] = LogSetting.LogSocketInfo;
+            dictionary[LogSeverity.SocketSystemError] = LogSetting.LogSocketSystemError;
 
 
         }
@@ -241,10 +243,11 @@ namespace DatabaseLibrary.ModelLibrary
            
 
             // Returns null when logging is off, settings are not loaded, or the severity is
-            // disabled; an unmapped severity throws KeyNotFoundException.
+            // disabled; a severity the settings have no switch for is always written.
+            bool enabled;
             if (LogSetting != null)
                 if (LogSetting.LoginEnabled)
-                    if (dictionary[severity])
+                    if (!dictionary.TryGetValue(severity, out enabled) || enabled)
                     {
                         if (observation.Length > 500000)
                         {

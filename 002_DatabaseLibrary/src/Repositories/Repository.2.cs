@@ -391,8 +391,6 @@ namespace DatabaseLibrary.Repositories
                         obj.LogSettingId = 0;   // avoid changing PK in Obj
                         var existingObj = context.LogSettings.Find(1);
                         if (existingObj != null) {
-                            // Only these fields are copied. LogSatelliteInfo and
-                            // LogSatelliteSystemError keep their stored values on update.
                             existingObj.DeleteDataOlderThan = obj.DeleteDataOlderThan;
                             existingObj.LogCustomerError = obj.LogCustomerError;
                             existingObj.LogDebug = obj.LogDebug;
@@ -400,6 +398,10 @@ namespace DatabaseLibrary.Repositories
                             existingObj.LogInfo = obj.LogInfo;
                             existingObj.LogSystemError = obj.LogSystemError;
                             existingObj.LogUserActivity = obj.LogUserActivity;
+                            existingObj.LogSatelliteInfo = obj.LogSatelliteInfo;
+                            existingObj.LogSatelliteSystemError = obj.LogSatelliteSystemError;
+                            existingObj.LogSocketInfo = obj.LogSocketInfo;
+                            existingObj.LogSocketSystemError = obj.LogSocketSystemError;
                         } else {
                             MWebLogger.Log(this, DateTime.UtcNow, LogSeverity.SystemError, Helper.System, "LogSetting[1] does not exist");
                         }

@@ -36,8 +36,8 @@ namespace DatabaseLibrary.Repositories
                 var mLinkEmailId = mLinkEmail.MLinkEmailId;
                 var mailEntry = eFDbContext.MLinkEmails.Find(mLinkEmail.MLinkEmailId);
 
-				// The incoming entity's key is cleared here; the stored row keeps the id that was
-				// looked up (its key is not copied below).
+				// The incoming entity's key is cleared here, so the copy below reads the id saved in
+				// mLinkEmailId beforehand and the stored row keeps the id that was looked up.
 				mLinkEmail.MLinkEmailId = 0;
                 if (mailEntry != null)
                 {
@@ -45,6 +45,7 @@ namespace DatabaseLibrary.Repositories
                     mailEntry.From = mLinkEmail.From;
                     mailEntry.MldFile = mLinkEmail.MldFile;
                     mailEntry.MldFileName = mLinkEmail.MldFileName;
+                    mailEntry.MLinkEmailId = mLinkEmailId;
                     mailEntry.MLinkId = mLinkEmail.MLinkId;
                     mailEntry.Probe1SN = mLinkEmail.Probe1SN;
                     mailEntry.Probe2SN = mLinkEmail.Probe2SN;

@@ -454,8 +454,7 @@ namespace DatabaseLibrary.Repositories
         }
 
         /// <summary>
-        /// Newest lines come first. The intensive branch returns at most 25 lines, while the
-        /// Normal-only branch returns every matching line.
+        /// Newest lines come first; both branches return at most maxNumberOfReturnedLines lines.
         /// </summary>
         public List<ILoggerline> GetVoltLogLinesReverseTimelyOrdered(string loggerSN, int customerId, bool includeIntensiveMeasurement, int maxNumberOfReturnedLines, out bool exceptionInSql)
         {
@@ -473,9 +472,9 @@ namespace DatabaseLibrary.Repositories
 
                     if (res2 != null)
                     {
-                        // Take keeps the first 25 rows of the descending order, which are the 25
-                        // most recent lines.
-                        ddRet = new List<ILoggerline>(res2.Take(25));
+                        // Take keeps the first rows of the descending order, which are the most
+                        // recent lines.
+                        ddRet = new List<ILoggerline>(res2.Take(maxNumberOfReturnedLines));
                         exceptionInSql = false;
                         return ddRet;
                     }
@@ -496,7 +495,7 @@ namespace DatabaseLibrary.Repositories
 
                     if (res2 != null)
                     {
-                        ddRet = new List<ILoggerline>(res2.ToList());
+                        ddRet = new List<ILoggerline>(res2.Take(maxNumberOfReturnedLines).ToList());
                         exceptionInSql = false;
                         return ddRet;
                     }

@@ -1,3 +1,5 @@
+using DatabaseLibrary;
+using DatabaseLibrary.Models;
 using ModelLibrary.BinaryHandlerModels;
 using System;
 using System.Collections.Generic;

@@ -119,16 +119,15 @@ namespace CommonNetCode.MessageBroker
                 }
                 finally
                 {
-                    // Disposing the client and processor here means the outer loop reconnects with
-                    // new ones on its next pass.
+                    Console.WriteLine("\nStopping the receiver...");
+                    await _processor.StopProcessingAsync();
+                    Console.WriteLine("Stopped receiving messages");
+                    // Disposing the client and processor here, once stopped, means the outer loop
+                    // reconnects with new ones on its next pass.
                     await _processor.DisposeAsync();
                     await _client.DisposeAsync();
                 }
             }
-
-            Console.WriteLine("\nStopping the receiver...");
-            await _processor.StopProcessingAsync();
-            Console.WriteLine("Stopped receiving messages");
         }
 
 
