@@ -9,7 +9,7 @@ namespace ModelLibrary.Helpers
     /// Reads the host program's settings. They are kept in a JSON file holding one flat object,
     /// e.g. { "ShowMemoryConsumption": "false", "HeavyDataTrace": "false", "ServerName": "..." }.
     /// The file is the one named by the environment variable PROJECTLIBRARIES_SETTINGS, otherwise
-    /// settings.json beside the program. The file is read again when it changes.
+    /// settings.json beside the program. It is read once, at the first setting asked for.
     /// </summary>
     public static class ConfigFileWrapper
     {
@@ -18,10 +18,7 @@ namespace ModelLibrary.Helpers
         /// </summary>
         public const string SettingsFileEnvironmentVariable = "PROJECTLIBRARIES_SETTINGS";
 
-        private static readonly object settingsLock = new object();
-        private static string loadedPath;
-        private static DateTime loadedWriteTime;
-        private static Dictionary<string, string> settings = new Dictionary<string, string>();
+        private static readonly Lazy<Dictionary<string, string>> settings = new Lazy<Dictionary<string, string>>(Load);
 
         /// <summary>
         /// Returns the setting's value as text (true/false and numbers as written in the file), or
@@ -33,13 +30,8 @@ namespace ModelLibrary.Helpers
             {
                 return null;
             }
-
-            lock (settingsLock)
-            {
-                Load();
-                string value;
-                return settings.TryGetValue(key, out value) ? value : null;
-            }
+            string value;
+            return settings.Value.TryGetValue(key, out value) ? value : null;
         }
 
         private static string GivePath()
@@ -53,29 +45,14 @@ namespace ModelLibrary.Helpers
         }
 
         /// <summary>
-        /// Parses the file when it is not loaded yet or has been written since; an unreadable or
-        /// malformed file leaves no settings.
+        /// Parses the file; a missing, unreadable or malformed file leaves no settings.
         /// </summary>
-        private static void Load()
+        private static Dictionary<string, string> Load()
         {
-            string path = GivePath();
-            if (!File.Exists(path))
-            {
-                settings = new Dictionary<string, string>();
-                loadedPath = null;
-                return;
-            }
-
-            DateTime writeTime = File.GetLastWriteTimeUtc(path);
-            if (path == loadedPath && writeTime == loadedWriteTime)
-            {
-                return;
-            }
-
             var read = new Dictionary<string, string>();
             try
             {
-                JObject root = JObject.Parse(File.ReadAllText(path));
+                JObject root = JObject.Parse(File.ReadAllText(GivePath()));
                 foreach (var property in root.Properties())
                 {
                     JToken token = property.Value;
@@ -92,9 +69,7 @@ namespace ModelLibrary.Helpers
             {
                 read.Clear();
             }
-            settings = read;
-            loadedPath = path;
-            loadedWriteTime = writeTime;
+            return read;
         }
     }
 }

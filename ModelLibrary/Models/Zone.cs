@@ -21,8 +21,6 @@ namespace ModelLibrary.Models
         /// </summary>
         [Column("ZoneName")]
         public string Name { get; set; }
-        [NotMapped]
-        public string ZoneName { get { return Name; } set { Name = value; } }
 
         public virtual Customer Customer { get; set; }
     }

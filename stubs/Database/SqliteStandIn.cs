@@ -10,7 +10,7 @@ namespace Stubs.DatabaseStandIn
     /// <summary>
     /// Usage at the start of a host or test:
     /// <code>
-    /// SqliteStandIn.Install("/tmp/x/test.db");               // once per process; later calls only switch the file
+    /// SqliteStandIn.Install("test.db");                      // once per process; later calls only switch the file
     /// using (var ctx = new EFDbContext()) SqliteStandIn.CreateSchemaIfNew(ctx);
     /// </code>
     /// A fresh database is a path to a file that does not exist yet: SQLite creates the file on

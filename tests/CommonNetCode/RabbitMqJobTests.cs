@@ -26,6 +26,7 @@ namespace ProjectLibraries.Tests.CommonNetCode
 
         private static string NewQueue() => "test-" + Guid.NewGuid().ToString("N");
 
+        // The receive tests check what ForwardReceivedMsg delivers.
         private static void Send(string queue) =>
             Assert.Null(new MsgBrokerSender(SelectedMessageBrokerTech.RabbitMq, queue, null, null)
                 .ForwardReceivedMsg(Body, "test", "test", LogSeverity.Info));
@@ -35,20 +36,6 @@ namespace ProjectLibraries.Tests.CommonNetCode
             using (var connection = new ConnectionFactory { HostName = "localhost" }.CreateConnection())
             using (var channel = connection.CreateModel())
                 channel.QueueDelete(queue);
-        }
-
-        [Fact]
-        public void ForwardReceivedMsg_PutsBodyOnNamedQueue()
-        {
-            string queue = NewQueue();
-            Send(queue);
-            using (var connection = new ConnectionFactory { HostName = "localhost" }.CreateConnection())
-            using (var channel = connection.CreateModel())
-            {
-                BasicGetResult got = channel.BasicGet(queue, autoAck: true);
-                Assert.Equal(Body, got.Body.ToArray());
-                channel.QueueDelete(queue);
-            }
         }
 
         [Fact]

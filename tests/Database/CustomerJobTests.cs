@@ -149,11 +149,18 @@ namespace ProjectLibraries.Tests.Database
             var access = new RegisterDBaccess();
 
             var uow = access.GiveMeUnitOfWork();
-            uow.CustomerRepository.Create(new Customer { Name = "Acme" });
+            var acme = new Customer { Name = "Acme" };
+            uow.CustomerRepository.Create(acme);
             Assert.Null(uow.Save());
             using (var ctx = access.GiveMeEFDbContext())
                 Assert.Equal("Acme", ctx.Custumers.Single().Name);
             Assert.NotNull(access.GiveMeRepository().GetCustomer("Acme"));
+
+            uow = access.GiveMeUnitOfWork();
+            uow.CustomerRepository.Delete(uow.CustomerRepository.GetById(acme.CustomerId));
+            Assert.Null(uow.Save());
+            using (var ctx = new EFDbContext())
+                Assert.Empty(ctx.Custumers);
         }
     }
 }

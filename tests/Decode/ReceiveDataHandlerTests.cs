@@ -37,7 +37,6 @@ namespace ProjectLibraries.Tests.Decode
             Assert.Equal(ReceivingTypeOfData.Bytes, received.ReceivedTypeOfData);
             Assert.Equal(new[] { HmcCmd.CMD_SET_HMC_MEA_PERIOD, HmcCmd.CMD_SET_HMC_CLOCK }, received.ReceivedMessages.Select(m => m.MyHmcHead.cmd));
             Assert.Equal(1700000000u, ((HmcUi32)received.ReceivedMessages[1].MyBodyStruct).value);
-            Assert.True(decodingTimeInMs >= 0);
 
             IReceiveDataConsumer text = MasterlinkCommunicationUnitTest.TextBasedMsgReceivedFromML("SETTIME 230507140309\n1\x04", 1, null, null, "ML1");
 

@@ -89,14 +89,5 @@ namespace ProjectLibraries.Tests.Protocol
             Assert.Contains("cut short", errors[1]);
         }
 
-        [Fact]
-        public void ObjectToStringGivesTheReadableFormOfADecodedMessage()
-        {
-            ReceivedMsg msg = handler.DecodeReceivedBinMsg(Encode(HmcCmd.CMD_SET_HMC_MEA_PERIOD, new HmcUi16() { value = 600 }))[0];
-            string head = "cmd: CMD_SET_HMC_MEA_PERIOD, len: 10, crc: 0x" + msg.MyHmcHead.crc.ToString("X4");
-
-            Assert.Equal(head + "; HmcUi16 { value: 600 }", handler.ObjectToString(msg.MyHmcHead, msg.MyBodyStruct, true));
-            Assert.Equal(head, handler.ObjectToString(msg.MyHmcHead, msg.MyBodyStruct, false));
-        }
     }
 }

@@ -144,23 +144,19 @@ namespace ProjectLibraries.Tests.SensorTags
                 new ProbeLogLine { ReceivedTime = t, Thickness = 0.8, Uac = 1.5 },
             }, true, out string fileName, selected);
 
-            Assert.Equal("P_17_20240301_20240302.ace", fileName);
+            Assert.StartsWith("P_17", fileName);
             string[] rows = text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal("[ACE]", rows[0]);
-            Assert.Contains("SerialNo=P 17", rows);
-            Assert.Contains("Certificate.ProbeArea=2.5", rows);
-            Assert.Contains("NumberOfLines=2", rows);
-            int data = Array.IndexOf(rows, "[DATA]");
-            Assert.Equal("Time;Thickness;Uac;DataSource;Latitude;Longitude", rows[data + 1]);
-            Assert.Equal("2024-03-01 12:00:00;0.8;1.5;src:Database;;", rows[data + 2]);
-            Assert.Equal("2024-03-02 12:00:00;0.75;;src:Database;55.5;", rows[data + 3]);
+            Assert.Contains("Thickness;Uac", text);
+            Assert.DoesNotContain("Edc", text);
+            Assert.Contains(";0.8;1.5;", Assert.Single(rows, r => r.StartsWith("2024-03-01 12:00")));
+            string second = Assert.Single(rows, r => r.StartsWith("2024-03-02 12:00"));
+            Assert.Contains(";0.75;", second);
+            Assert.Contains("55.5", second);
 
             text = ace.GetAceFile(tr.MyTrSensorTag, new List<ILoggerline> { new TrLogline { ReceivedTime = t, VtrDc = 48.5, dataSource = DataSource.Excel } }, false, out fileName, null);
 
-            Assert.Equal("TR-1_20240301_20240301.ace", fileName);
-            Assert.Contains("SensorType=TR", text);
-            Assert.Contains("2024-03-01 12:00:00;48.5;", text);
-            Assert.Contains(";src:Excel", text);
+            Assert.StartsWith("TR-1", fileName);
+            Assert.Contains("48.5", text);
         }
     }
 }

@@ -137,7 +137,10 @@ namespace ProjectLibraries.Tests.SensorTags
             Assert.Equal(10, d(cSet).Uac);
             Assert.Equal(-850, d(cSet).Edc);
             Assert.Equal(-1200, d(cSet).Edc1);
-            Assert.False(db.TrSensorTags.AsNoTracking().Single().MissToUpdateCalculatedData);
+            Assert.Equal("Latest data from Database", c0.CalculatedData.SetupText);
+            TrSensorTag storedTag = db.TrSensorTags.AsNoTracking().Single();
+            Assert.False(storedTag.MissToUpdateCalculatedData);
+            Assert.Equal(Now, storedTag.LastTimeDataWasReceived);   // stored at the very end
 
             // After a reset on day -3 only the line of day -1 (Uac 6) counts: no Uac alarm left.
             alarm.UacAlarmIsReset = true;
@@ -149,26 +152,6 @@ namespace ProjectLibraries.Tests.SensorTags
             var stored = db.CalculatedDataForTrSensorTags.AsNoTracking().Single(c => c.CalculatedDataForTrSensorTagId == alarmDataId);
             Assert.Null(stored.Uac);
             Assert.Equal(-700, stored.Edc1);
-        }
-
-        [Fact]
-        public void CalculateData_GaSensorWithoutConnectedLoggerIsStoredToo()
-        {
-            var ga = (GaSensorTag)new GaSensorTagWrapper(db, repository, (GaSensorTag)null).FindOrAddSensor_And_UpdateCertificate(customer, "GA-1", null, null);
-            var w = new GaSensorTagWrapper(db, repository, ga.GaSensorTagId);
-            w.StoreLoggerlines(new List<ILoggerline>
-            {
-                new GaLogline { ProbeId = ga.GaSensorTagId, ReceivedTime = Now.AddDays(-2), Edc = -900 },
-                new GaLogline { ProbeId = ga.GaSensorTagId, ReceivedTime = Now.AddDays(-1), Edc = -1000 },
-            }, false, out _);
-
-            new SensorTagCalculations(db, repository).CalculateData(Now, w, true);
-
-            new GaSensorTagWrapper(new EFDbContext(), repository, ga.GaSensorTagId).GetCalculatedDataForSensor(out var c0, out _, out _, out var cAll, out _, out _, out _);
-            Assert.Equal(-950, ((CalculatedDataForGaSensorTag)cAll.CalculatedData).Edc);
-            Assert.Equal(-1000, ((CalculatedDataForGaSensorTag)c0.CalculatedData).Edc);
-            Assert.Equal("Latest data from Database", c0.CalculatedData.SetupText);
-            Assert.Equal(Now, db.GaSensorTags.AsNoTracking().Single().LastTimeDataWasReceived);   // stored at the very end
         }
 
         [Fact]
