@@ -36,6 +36,9 @@ namespace DatabaseLibrary.DataClasses
                 {
 
                     Message mail = _Queue.Dequeue();
+                    // Pass the signal on while items remain, since merged Sets wake only one waiter.
+                    if (_Queue.Count > 0)
+                        _AutoReset.Set();
 
                     Monitor.Exit(this);
                     return mail;
