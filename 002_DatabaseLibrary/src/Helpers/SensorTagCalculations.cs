@@ -38,6 +38,10 @@ namespace DatabaseLibrary.Helpers
 
         private void SetLatestDayAndPosition(ICalculatedDataWrapper calculatedDataWrapper, ILoggerline loggerline)
         {
+            if (loggerline == null)
+            {
+                return;
+            }
             calculatedDataWrapper.CalculatedData.LatestAsDateTime = loggerline.ReceivedTime;
             calculatedDataWrapper.CalculatedData.Latitude = loggerline.Latitude;
             calculatedDataWrapper.CalculatedData.Longitude = loggerline.Longitude;
@@ -52,9 +56,8 @@ namespace DatabaseLibrary.Helpers
             ((ISensorTagLoggerlineAccess)sensorTagWrapper).GetCalculatedDataForSensor(out ICalculatedDataWrapper c, out ICalculatedDataWrapper calculatedDataWrapperForAlarm, out ICalculatedDataWrapper calculatedDataWrapperForAll);
             var latestLoggerline = sensorTagWrapper.GetLatestLoggerLine();
             bool noErrorOcurred7;
-            // Fetches 31 days from now so the 30 days before the newest reading are covered even
-            // when that reading is up to a day old.
-            var loggerlinesFrom7Days = ((ISensorTagLoggerlineAccess)sensorTagWrapper).GetAllLoggerlinesTimelyOrderedFromDB(DateTime.UtcNow.AddDays(-31), true, out noErrorOcurred7);
+            // Fetches from 30 days before the newest reading, however old that reading is.
+            var loggerlinesFrom7Days = ((ISensorTagLoggerlineAccess)sensorTagWrapper).GetAllLoggerlinesTimelyOrderedFromDB(latestLoggerline.ReceivedTime.AddDays(-30), true, out noErrorOcurred7);
 
             DateTime newestTime = latestLoggerline.ReceivedTime;
             DateTime firstDateTime30 = newestTime - TimeSpan.FromDays(30);
