@@ -74,7 +74,6 @@ namespace DatabaseLibrary.Migrations
             DropColumn("dbo.CalculatedDataForGaSensorTags", "VGashuntAc");
             DropColumn("dbo.CalculatedDataForGaSensorTags", "VGashuntDcDate");
             DropColumn("dbo.CalculatedDataForGaSensorTags", "VGashuntDc");
-            DropTable("dbo.Parameters");
             DropTable("dbo.AlarmSettings");
         }
     }
