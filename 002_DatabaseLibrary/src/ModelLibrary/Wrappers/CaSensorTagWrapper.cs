@@ -1053,8 +1053,9 @@ namespace ModelLibrary.Wrappers
         protected override string StoreAllDataOneByOne(List<ILoggerline> loggerlines, DateTime dateTimeStart)
         {
             string tmp = null;
-            // This replaces the shared context field. It is disposed and set to null at the end,
-            // so callers must not rely on the previous context afterwards.
+            // This replaces the shared context field for the loop. The temporary context is
+            // disposed at the end and the previous context is put back.
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
 
@@ -1094,7 +1095,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, "DatabaseHandler: ", tmp);
             }
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = previousContext;
 
             TimeSpan ts = DateTime.UtcNow - dateTimeStart;
             string information = "Data stored using addRangeIsPossible == FALSE, Ij sensor id id = " + LogCaLines[0].ProbeId.ToString() +
