@@ -458,37 +458,37 @@ namespace ModelLibrary.Wrappers
 
                         // References that point at rows that no longer exist are set to null. The
                         // next UpdateToDB then creates replacements for them.
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbe0Days) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbe0Days) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbe0Days = null;
                         }
 
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbe7Days) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbe7Days) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbe7Days = null;
                         }
 
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbe30Days) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbe30Days) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbe30Days = null;
                         }
 
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbeAll) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbeAll) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbeAll = null;
                         }
 
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbeAlarm30days) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbeAlarm30days) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbeAlarm30days = null;
                         }
 
-                        if (dbContext.CalculatedDataForProbes.Find(this.MyGaSensorTag.CalculatedDataForProbeShowSetAlarms) == null)
+                        if (dbContext.CalculatedDataForGaSensorTags.Find(this.MyGaSensorTag.CalculatedDataForProbeShowSetAlarms) == null)
                         {
                             this.MyGaSensorTag.CalculatedDataForProbeShowSetAlarms = null;
                         }
 
-                        if (dbContext.ProbeAlarms.Find(this.MyGaSensorTag.MyProbeAlarmId1) == null)
+                        if (dbContext.GaSensorTagAlarms.Find(this.MyGaSensorTag.MyProbeAlarmId1) == null)
                         {
                             this.MyGaSensorTag.MyProbeAlarmId1 = null;
                         }
