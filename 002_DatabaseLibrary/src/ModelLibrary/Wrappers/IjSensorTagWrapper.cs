@@ -205,8 +205,8 @@ namespace ModelLibrary.Wrappers
             {
                 // The window is measured back from the newest stored line, not from now. For
                 // example, if the latest line is at 10 June and nbOfDays is 7, lines from 3 June
-                // onward are read. With nbOfDays = 0 the start equals the latest time.
-                DateTime acceptedDateTime = latestLogLine.ReceivedTime.AddDays(-nbOfDays);
+                // onward are read. With nbOfDays = 0 all lines are read.
+                DateTime acceptedDateTime = nbOfDays == 0 ? System.Data.SqlTypes.SqlDateTime.MinValue.Value : latestLogLine.ReceivedTime.AddDays(-nbOfDays);
 
                 firstpassline = GetAllLoggerlinesTimelyOrderedFromDB(acceptedDateTime, true, out exceptionInSql);
                 if (!exceptionInSql && firstpassline != null && firstpassline.Count > 0)
@@ -942,8 +942,8 @@ namespace ModelLibrary.Wrappers
         {
             string logString = null;
             // Replaces the wrapper's shared eFDbContext field with a fresh context that has
-            // auto-detect off, for speed. At the end the field is set to null. Any member that
-            // uses eFDbContext after this method will fail until the field is assigned again.
+            // auto-detect off, for speed. At the end the original context is put back.
+            var sharedContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int counter = 0;
@@ -983,7 +983,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, "DatabaseHandler: ", logString);
 
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = sharedContext;
 
             TimeSpan totTime = DateTime.UtcNow - dateTimeStart;
             // This reads element 0, so an empty list throws here, after the contexts have been
