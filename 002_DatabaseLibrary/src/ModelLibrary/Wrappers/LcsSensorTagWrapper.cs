@@ -257,6 +257,7 @@ namespace ModelLibrary.Wrappers
                 // 5,4,3, which becomes 3,4,5.
                 List<LcsLogline> listTimeReordered = (from pll in eFDbContext.LcsLoglines
                                                       where pll.ProbeId == MyLcsSensorTag.LcsSensorTagId
+                                                      && (includeIntensiveMeasurement || (int)pll.MeasurementTypes != (int)LcsMeasurementTypes.LCS_INTENS_MEAS)
                                                       orderby pll.ReceivedTime descending
                                                       select pll).Take(nbOfLoggerLines).AsNoTracking().ToList();
                 listTimeReordered.Reverse();
@@ -1041,8 +1042,9 @@ namespace ModelLibrary.Wrappers
                         break;
                 }
             }
-            // The final Save works on the UnitOfWork that is current at the end, not on
-            // eFDbContext. That UnitOfWork is the one recreated after the last fifth line.
+            // The lines still pending on eFDbContext are saved first, then the UnitOfWork that is
+            // current at the end. That UnitOfWork is the one recreated after the last fifth line.
+            eFDbContext.SaveChanges();
             unitOfWork.Save();
             if (logMessage != null)
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.ERROR, "DatabaseHandler: ", logMessage);
