@@ -1262,6 +1262,12 @@ namespace ModelLibrary.Wrappers
                         TrMonitorModule trMonitorModule = eFDbContext.TrMonitorModules.Find(MyMasterlink.ConnectedModuleId);
                         if (trMonitorModule != null)
                         {
+                            TrSensorTag trSensors = eFDbContext.TrSensorTags.Find(trMonitorModule.MyComponentId);
+                            if (trSensors != null)
+                            {
+                                trSensors.SensorId = null;
+                                eFDbContext.Modified(trSensors);
+                            }
                             eFDbContext.TrMonitorModules.Remove(trMonitorModule);
                             eFDbContext.SaveChanges();
                         }
