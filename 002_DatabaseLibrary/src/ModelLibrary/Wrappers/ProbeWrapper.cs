@@ -526,16 +526,15 @@ namespace ModelLibrary.Wrappers
                     Stopwatch sw = Stopwatch.StartNew();
                     if (includeIntensiveMeasurement)
                     {
-                        List<ProbeLogLine> probeLogLines = repository.ProbeLogLines.Where(p => p.ProbeId == probeId && p.ReceivedTime >= firstDateTime && p.ReceivedTime <= lastDateTime).AsNoTracking().ToList();
+                        List<ProbeLogLine> probeLogLines = repository.ProbeLogLines.Where(p => p.ProbeId == probeId && p.ReceivedTime >= firstDateTime && p.ReceivedTime <= lastDateTime).OrderBy(p => p.ReceivedTime).AsNoTracking().ToList();
                         dbgText += string.Format("Query Done (count = {0}), ElapsedMilliseconds =  {1} \n", probeLogLines.Count, sw.ElapsedMilliseconds);
                         return probeLogLines.Cast<ILoggerline>().ToList();
                     }
                     else
                     {
                         // Intensive measurements are filtered by comparing the enum as int so the
-                        // test is translated to SQL. The result comes back in database order; no
-                        // sorting is applied here.
-                        List<ProbeLogLine> probeLogLinesNoIntens = repository.ProbeLogLines.Where(p => p.ProbeId == probeId && p.ReceivedTime >= firstDateTime && p.ReceivedTime <= lastDateTime && (int)p.MeasurementTypes != (int)MeasurementType.IntensiveMeasurement).AsNoTracking().ToList();
+                        // test is translated to SQL. The result is sorted by received time.
+                        List<ProbeLogLine> probeLogLinesNoIntens = repository.ProbeLogLines.Where(p => p.ProbeId == probeId && p.ReceivedTime >= firstDateTime && p.ReceivedTime <= lastDateTime && (int)p.MeasurementTypes != (int)MeasurementType.IntensiveMeasurement).OrderBy(p => p.ReceivedTime).AsNoTracking().ToList();
                         dbgText += string.Format("Query Done (count = {0}), ElapsedMilliseconds =  {1} \n", probeLogLinesNoIntens.Count, sw.ElapsedMilliseconds);
                         return probeLogLinesNoIntens.Cast<ILoggerline>().ToList();
                     }
@@ -982,13 +981,13 @@ namespace ModelLibrary.Wrappers
             exceptionInSql = false;
 
             var subQuery = from u in eFDbContext.ProbeLogLines
-                           where u.ProbeId == this.MyProbe.ProbeId
+                           where u.ProbeId == this.MyProbe.ProbeId && (includeIntensiveMeasurement || (int)u.MeasurementTypes != (int)MeasurementType.IntensiveMeasurement)
                            orderby u.ReceivedTime descending
                            select u;
 
             // The newest lines are taken first and then reversed, so the result holds the last
             // nbOfLoggerLines lines in rising time order. Example: lines at 1, 2, 3, 4 and a count
-            // of 2 give 3, 4. includeIntensiveMeasurement is not applied here.
+            // of 2 give 3, 4. With includeIntensiveMeasurement false, intensive lines are left out.
             List<ProbeLogLine> probeLogLines = subQuery.Take(nbOfLoggerLines).AsNoTracking().ToList();
             probeLogLines.Reverse();
 
