@@ -465,10 +465,10 @@ namespace ModelLibrary.Wrappers
         public void DeleteLoggerLine(IMsgBrokerStoredConfig msgBrokerStoredConfig, int loggerLineID, int customerId, string userName, Guid? userID)
         {
             // delete emc loggerline from my sensor tag from messageBroker. Use Message bus so that it will be relevant also in IoT hub scenario etc.
-            IjLogline emcLoggerLine = eFDbContext.IjLoglines.Find(loggerLineID);
+            ReLogline emcLoggerLine = eFDbContext.ReLoglines.Find(loggerLineID);
             // Find returns null for an unknown id, and Remove(null) throws before anything is
             // saved.
-            eFDbContext.IjLoglines.Remove(emcLoggerLine);
+            eFDbContext.ReLoglines.Remove(emcLoggerLine);
             eFDbContext.SaveChanges();
             // message to IoTHub - e.g. Azure -  that means: - send message with ,
             //               0 -  SensorTagType, 1 - typeOfData, 2)- sensorTag id, 3) computerName, 4) computerNumber (nbOfFilesThatHaveBeenReceived)
@@ -659,7 +659,7 @@ namespace ModelLibrary.Wrappers
             }
             else
             {
-                probeSerialnumber.Trim();
+                probeSerialnumber = probeSerialnumber.Trim();
             }
 
             ReSensorTag sensor = eFDbContext.ReSensorTags.Where(p => p.CustomerId == myCustomer.CustomerId &&
