@@ -753,12 +753,13 @@ namespace ModelLibrary.Wrappers
         {
 
             string errMessage = null;
-            var sockLogline = eFDbContext.ScLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
+            ScLogline sockLogline = null;
             bool succes = false;
             int maxTimes = 5;
             int i = 0;
             for (; i < maxTimes; i++)
             {
+                sockLogline = eFDbContext.ScLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
 
                 using (var scope = new TransactionScope())
                 {
@@ -788,6 +789,8 @@ namespace ModelLibrary.Wrappers
                     {
                         if ((ex.GetType() == typeof(UpdateException)) || ex.GetType() == typeof(DbUpdateException))
                         {
+                            if (sockLogline == null)
+                                eFDbContext.ScLoglines.Remove((ScLogline)loggerline);
                         }
                         else
                         {
