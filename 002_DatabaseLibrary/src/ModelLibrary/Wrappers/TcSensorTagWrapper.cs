@@ -183,7 +183,7 @@ namespace ModelLibrary.Wrappers
         }
 
         /// <summary>
-        /// Reads from ProbeLogLines, not TcLoglines, and filters on SensorTagId; additionalProbe
+        /// Reads from TcLoglines and filters on SensorTagId; additionalProbe
         /// and includeIntensiveMeasurement are not used. On failure the exception flag is set and
         /// null is returned.
         /// </summary>
@@ -197,7 +197,7 @@ namespace ModelLibrary.Wrappers
             {
                 // Both ReceivedTime bounds are inclusive. ToList runs the query before Cast, so
                 // the cast to ILoggerline happens in memory and not in SQL.
-                return eFDbContext.ProbeLogLines
+                return eFDbContext.TcLoglines
                     .Where(pll => pll.ProbeId == MyTcSensorTag.SensorTagId &&
                                   pll.ReceivedTime >= firstDateTime &&
                                   pll.ReceivedTime <= lastDateTime).AsNoTracking()
