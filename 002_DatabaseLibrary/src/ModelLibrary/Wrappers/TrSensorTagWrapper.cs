@@ -336,7 +336,7 @@ namespace ModelLibrary.Wrappers
             }
             else
             {
-                probeSerialnumber.Trim();
+                probeSerialnumber = probeSerialnumber.Trim();
             }
 
             TrSensorTag probe =
@@ -469,31 +469,31 @@ namespace ModelLibrary.Wrappers
                         // Stored ids that point to no existing row are cleared, so that the
                         // following UpdateToDB treats them as missing rather than keeping a
                         // dangling id.
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbe0Days) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe0Days) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbe0Days = null;
                         }
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbe7Days) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe7Days) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbe7Days = null;
                         }
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbe30Days) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbe30Days) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbe30Days = null;
                         }
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbeAll) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeAll) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbeAll = null;
                         }
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbeAlarm30days) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeAlarm30days) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbeAlarm30days = null;
                         }
-                        if (dbNew.CalculatedDataForProbes.Find(MyTrSensorTag.CalculatedDataForProbeShowSetAlarms) == null)
+                        if (dbNew.CalculatedDataForTrSensorTags.Find(MyTrSensorTag.CalculatedDataForProbeShowSetAlarms) == null)
                         {
                             MyTrSensorTag.CalculatedDataForProbeShowSetAlarms = null;
                         }
-                        if (dbNew.ProbeAlarms.Find(MyTrSensorTag.MyProbeAlarmId1) == null)
+                        if (dbNew.TrSensorTagAlarms.Find(MyTrSensorTag.MyProbeAlarmId1) == null)
                         {
                             MyTrSensorTag.MyProbeAlarmId1 = null;
                         }
