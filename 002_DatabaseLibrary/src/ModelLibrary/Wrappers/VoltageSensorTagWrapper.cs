@@ -1086,8 +1086,8 @@ namespace ModelLibrary.Wrappers
             string msg = null;
 
             // StoreAllDataOneByOne replaces the shared eFDbContext field with a fresh context and
-            // nulls it at the end. Any other member that uses eFDbContext after this method
-            // returns needs a new context assigned first, or it will dereference null.
+            // puts the original shared context back at the end.
+            var sharedContext = eFDbContext;
             eFDbContext = new EFDbContext();
 
             // Auto-detect of changes is switched off so that each Add inside the loop stays cheap.
@@ -1135,7 +1135,7 @@ namespace ModelLibrary.Wrappers
             }
 
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = sharedContext;
 
             TimeSpan span = DateTime.UtcNow - dateTimeStart;
 
