@@ -544,9 +544,10 @@ namespace DatabaseLibrary.Repositories
                 if (tag != null && probe != null)
                 {
                     var t = eFDbContext.Tags.Find(tag.TagId);
-                    if (t != null)
+                    var p = eFDbContext.Probes.Find(probe.ProbeId);
+                    if (t != null && p != null)
                     {
-                        t.Probes.Remove(probe);
+                        t.Probes.Remove(p);
                     }
                 }
                 eFDbContext.SaveChanges();
