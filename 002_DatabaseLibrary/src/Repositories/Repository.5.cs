@@ -176,10 +176,13 @@ namespace DatabaseLibrary.Repositories
                     {
                         try
                         {
-                            // The row for this probe and rounded time was looked up once before
-                            // the loop, so every attempt repeats the same choice between inserting
-                            // and replacing, even if another writer inserted the row in the
-                            // meantime.
+                            // The row for this probe and rounded time is looked up again on each
+                            // retry, so the choice between inserting and replacing follows what
+                            // another writer may have stored in the meantime.
+                            if (i > 0)
+                            {
+                                x = (from pr in eFDbContext.ProbeLogLines where pr.ProbeId == myPll.ProbeId && pr.ReceivedTime == (dtNew) select pr).FirstOrDefault();
+                            }
                             if (x == null) // Ny
                             {
                                 // The stored time must be rounded the same way as dtNew, or the
@@ -227,6 +230,10 @@ namespace DatabaseLibrary.Repositories
                         {
                             // Only these update failures are retried. The loop gives up after
                             // maxRetryCounts attempts.
+                            foreach (var entry in eFDbContext.ChangeTracker.Entries().ToList())
+                            {
+                                entry.State = System.Data.Entity.EntityState.Detached;
+                            }
                             continue;
                         }
                         catch (Exception e)
