@@ -99,14 +99,15 @@ namespace DatabaseLibrary.Repositories
         //==================================================================================
         public async Task AddRawDataUploadAsync(RawDataUpload mul, bool createStatistic)
         {
-            HttpClient client = new HttpClient();
+            using (HttpClient client = new HttpClient())
+            {
+                string SubPath = "http://localhost:5000/api/v1/RawDataUpload/AddRawDataUpload"
+                                ;
 
-            string SubPath = "http://localhost:5000/api/v1/RawDataUpload/AddRawDataUpload"
-                            ;
-            
-            // The response is neither read nor checked, so a failed status code is not reported
-            // and createStatistic goes unused on this path.
-            await client.PutAsJsonAsync(SubPath, mul);
+                // A failed status code throws; createStatistic goes unused on this path.
+                using (HttpResponseMessage response = await client.PutAsJsonAsync(SubPath, mul))
+                    response.EnsureSuccessStatusCode();
+            }
 
         }
         public int AddRawDataUpload(RawDataUpload mul, bool createStatistic)
@@ -279,8 +280,8 @@ namespace DatabaseLibrary.Repositories
 
                     // Edit
                     int oldCalculatedDataForProbeId = cal.CalculatedDataForProbeId;
-                    // As with time plots, the caller's id is cleared and never restored here, so
-                    // after an edit the passed object looks unsaved.
+                    // As with time plots, the caller's id is cleared and restored only once the
+                    // row is found and saved, so otherwise the passed object looks unsaved.
                     cal.CalculatedDataForProbeId = 0;
                     // Every field must be copied by hand below; a field missing from this list
                     // keeps its old value in the database.
@@ -354,6 +355,7 @@ namespace DatabaseLibrary.Repositories
                         calculatedDataForProbeToEdit.Latitude = cal.Latitude;
                         calculatedDataForProbeToEdit.Longitude = cal.Longitude;
                         edbc.SaveChanges();
+                        cal.CalculatedDataForProbeId = calculatedDataForProbeToEdit.CalculatedDataForProbeId;
 
                         
 
@@ -495,6 +497,7 @@ namespace DatabaseLibrary.Repositories
                     itemToEdit.TypeOfContent = emailContent.TypeOfContent;
 
                     edbc.SaveChanges();
+                    emailContent.EmailContentId = itemToEdit.EmailContentId;
 
 
                 }
