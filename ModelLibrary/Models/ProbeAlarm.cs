@@ -25,6 +25,7 @@ namespace ModelLibrary.Models
         public double? IdcAlarm { get; set; }
         public double? JacAlarm { get; set; }
         public double? JdcAlarm { get; set; }
+        public double? RsAlarm { get; set; }
         public double? ThicknessAlarm { get; set; }
         public double? UacAlarm { get; set; }
         public double? VCorrAlarm { get; set; }

@@ -144,6 +144,7 @@ namespace DatabaseLibrary.Repositories
                         myProbeAlarm.JacAlarm = probeAlarm.JacAlarm;
                         myProbeAlarm.JdcAlarm = probeAlarm.JdcAlarm;
                         myProbeAlarm.ProbeId = probeAlarm.ProbeId;
+                        myProbeAlarm.RsAlarm = probeAlarm.RsAlarm;
                         myProbeAlarm.ThicknessAlarm = probeAlarm.ThicknessAlarm;
                         myProbeAlarm.UacAlarm = probeAlarm.UacAlarm;
                         myProbeAlarm.VCorrAlarm = probeAlarm.VCorrAlarm;
