@@ -199,7 +199,7 @@ namespace DatabaseLibrary.Repositories
         // A ZoneId of 0 means a new zone; any other value updates the stored zone with that id.
         if (obj.ZoneId == 0)
         {
-          obj = eFDbContext.Zones.Add(obj);
+          zone = obj = eFDbContext.Zones.Add(obj);
         }
         else
         {
