@@ -204,7 +204,7 @@ namespace MspBinaryHandler
             {
                 ReceivedBytes = socketData.ReceivedBytes.ToList();
             }
-            ReceivedMsgStrBuilder = socketData.ReceivedMsgStrBuilder;
+            ReceivedMsgStrBuilder = new StringBuilder(socketData.ReceivedMsgStrBuilder.ToString());
             ReceivedTypeOfData = socketData.ReceivedTypeOfData;
             ReceivedAdditionalInfo = socketData.ReceivedAdditionalInfo;
             _ReceivedString = socketData._ReceivedString;
@@ -269,10 +269,10 @@ namespace MspBinaryHandler
                 {
                     //got some text from client bytes to string
                     char[] chars = new char[numberOfDataReceived + 1];
-                    System.Text.Encoding.UTF8.GetDecoder().GetChars(bytes, 0, numberOfDataReceived, chars, 0);
-                    string myString = new string(chars);
-                    Helper.WriteDebugLine("AddReceivedBytes: String cmd received: " + myString.Substring(0, numberOfDataReceived));
-                    ReceivedMsgStrBuilder.Append(myString.Substring(0, numberOfDataReceived));
+                    int numberOfChars = System.Text.Encoding.UTF8.GetDecoder().GetChars(bytes, 0, numberOfDataReceived, chars, 0);
+                    string myString = new string(chars, 0, numberOfChars);
+                    Helper.WriteDebugLine("AddReceivedBytes: String cmd received: " + myString);
+                    ReceivedMsgStrBuilder.Append(myString);
                 }
             }
 
