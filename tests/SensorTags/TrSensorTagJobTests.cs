@@ -90,11 +90,10 @@ namespace ProjectLibraries.Tests.SensorTags
             Assert.Equal(2, w.GetNbOfLoggerlines(7));
 
             // Lines overlapping stored ones go one by one: a line of the same time is updated.
-            // That path leaves the wrapper without a context, so a new wrapper reads back.
+            // The wrapper keeps its context and reads them back.
             w.StoreLoggerlines(new List<ILoggerline> { Line(w, 5, -810, 12), Line(w, 3, -750, 8) }, false, out _);
-            var again = new TrSensorTagWrapper(db, repository, w.MyTrSensorTag.TrSensorTagId);
-            Assert.Equal(new double?[] { -900, -810, -750, -700 }, again.GetAllLoggerlinesTimelyOrderedFromDB(false, out exc).Select(l => l.Edc));
-            Assert.Equal(new double?[] { -810, -750 }, again.GetAllLoggerlinesTimelyOrderedFromDB(Now.AddDays(-6), Now.AddDays(-2), false, out exc).Select(l => l.Edc));
+            Assert.Equal(new double?[] { -900, -810, -750, -700 }, w.GetAllLoggerlinesTimelyOrderedFromDB(false, out exc).Select(l => l.Edc));
+            Assert.Equal(new double?[] { -810, -750 }, w.GetAllLoggerlinesTimelyOrderedFromDB(Now.AddDays(-6), Now.AddDays(-2), false, out exc).Select(l => l.Edc));
         }
 
         [Fact]

@@ -624,7 +624,8 @@ namespace ModelLibrary.Wrappers
         {
             string result = null;
 
-            // Create a new dbContext for each 5 lines
+            // Create a new dbContext for each 5 lines; the previous one is put back at the end
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int index = 0;
@@ -667,7 +668,7 @@ namespace ModelLibrary.Wrappers
             }
 
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = previousContext;
 
             TimeSpan usedTime = DateTime.UtcNow - dateTimeStart;
             // loggerlines[0] assumes the list is not empty, and this line runs after storing has

@@ -701,6 +701,7 @@ namespace ModelLibrary.Wrappers
             // saved and the context is then disposed and recreated, so tracked entities don't pile
             // up. For example, 12 lines give saves at lines 5 and 10, and lines 11 and 12 are
             // saved by the SaveChanges after the loop.
+            var previousContext = eFDbContext;
             this.eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int j = 0;
@@ -745,9 +746,8 @@ namespace ModelLibrary.Wrappers
             }
 
             eFDbContext.Dispose();
-            // The field is left null after this method. Later calls on this wrapper that use
-            // eFDbContext need it to be set again first.
-            eFDbContext = null;
+            // The previous context is put back for later calls on this wrapper.
+            eFDbContext = previousContext;
             
             var useTime = DateTime.UtcNow - dateTimeStart;
 

@@ -691,12 +691,12 @@ namespace ModelLibrary.Wrappers
         /// context that does not detect changes. Every fifth line is saved and the context is
         /// replaced, so the tracked set never grows past five entities. With 12 lines, saves happen
         /// at lines 5 and 10, and lines 11 and 12 are saved by the final SaveChanges. The shared
-        /// eFDbContext field is replaced and left null on return, so later calls on this wrapper
-        /// that use the context need a new one assigned.
+        /// eFDbContext field is replaced for the loop and put back on return.
         /// </summary>
         protected override string StoreAllDataOneByOne(List<ILoggerline> loggerlines, DateTime dateTimeStart)
         {
             string retVal = null;
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int count = 0;
@@ -742,7 +742,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.WARNING, "DatabaseHandler: ", retVal);
             }
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = previousContext;
             var timeUsed = DateTime.UtcNow - dateTimeStart;
             string str = "Data stored using addRangeIsPossible == FALSE, Re sensor id id = " + lls[0].ProbeId + ", nb of lines: " + lls.Count().ToString() + ", used time (sec) = " + timeUsed.TotalSeconds;
             MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.INFORMATION, Helper.System, str);

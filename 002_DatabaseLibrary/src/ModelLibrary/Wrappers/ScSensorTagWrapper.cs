@@ -663,6 +663,7 @@ namespace ModelLibrary.Wrappers
         protected override string StoreAllDataOneByOne(List<ILoggerline> loggerlines, DateTime dateTimeStart)
         {
             string errMessage = null;
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int counter = 0;
@@ -692,7 +693,7 @@ namespace ModelLibrary.Wrappers
             if (errMessage != null)
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, "DatabaseHandler: ", errMessage);
             eFDbContext.Dispose();
-            eFDbContext = null;  // for safety, it must be set first when the tagwrapper object is used again
+            eFDbContext = previousContext;
             TimeSpan timeSpan = DateTime.UtcNow - dateTimeStart;
             string msg = String.Format("Data stored using addRangeIsPossible == FALSE, Sc sensor id id = {0}, nb of lines: {1}, used time (sec) = {2}"
                 , loglines[0].ProbeId, loglines.Count().ToString(), timeSpan.TotalSeconds.ToString());

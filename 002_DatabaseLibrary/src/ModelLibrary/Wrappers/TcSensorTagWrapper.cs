@@ -512,8 +512,8 @@ namespace ModelLibrary.Wrappers
         protected override string StoreAllDataOneByOne(List<ILoggerline> loggerlines, DateTime dateTimeStart)
         {
             string retStr = null;
-            // Replaces the instance context; it is set to null at the end, so later calls on this
-            // wrapper that use eFDbContext need a new one.
+            // Replaces the instance context for the loop; the previous one is put back at the end.
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int tel = 0;
@@ -552,7 +552,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(DatabaseLibrary.Repositories.Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Warning, "DatabaseHandler: ", retStr);
             }
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = previousContext;
             TimeSpan span = DateTime.UtcNow - dateTimeStart;
             // localLogLines[0] assumes at least one line; an empty list throws here.
             string text = $"Data stored using addRangeIsPossible == FALSE, Tr sensor id id = {localLogLines[0].ProbeId}, " +

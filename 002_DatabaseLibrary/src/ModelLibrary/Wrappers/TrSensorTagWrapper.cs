@@ -682,8 +682,9 @@ namespace ModelLibrary.Wrappers
         protected override string StoreAllDataOneByOne(List<ILoggerline> loggerlines, DateTime dateTimeStart)
         {
             string msg = null;
-            // This replaces the shared context field. The field is set to null at the end, so any
-            // later call on this wrapper that uses eFDbContext needs a new context.
+            // This replaces the shared context field for the loop. The previous context is put
+            // back at the end.
+            var previousContext = eFDbContext;
             eFDbContext = new DatabaseLibrary.Repositories.EFDbContext();
             eFDbContext.DisableAutoDetect();
             var counter = 0;
@@ -715,7 +716,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Info, "DatabaseHandler: ", msg);
             }
             eFDbContext.Dispose();
-            eFDbContext = null;
+            eFDbContext = previousContext;
 
             var deltaTime = DateTime.UtcNow - dateTimeStart;
             // removedDataList[0] requires at least one line in the input.
