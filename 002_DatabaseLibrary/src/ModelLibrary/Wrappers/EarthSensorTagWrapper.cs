@@ -586,9 +586,7 @@ namespace ModelLibrary.Wrappers
             }
             else
             {
-                // string.Trim returns a new string, so this call leaves probeSerialnumber
-                // unchanged.
-                probeSerialnumber.Trim();
+                probeSerialnumber = probeSerialnumber.Trim();
             }
 
             // Probe serial no is added to the other identifiers, since KeyLoggers can have more probes.

@@ -323,7 +323,7 @@ namespace ModelLibrary.Wrappers
             }
             else
             {
-                probeSerialnumber.Trim();
+                probeSerialnumber = probeSerialnumber.Trim();
             }
 
             GaSensorTag existingGaSensorTag;

@@ -351,9 +351,7 @@ namespace ModelLibrary.Wrappers
                 }
                 else
                 {
-                    // Trim returns a new string and the result is not kept, so the serial number
-                    // is used as it came in.
-                    probeSerialnumber.Trim();
+                    probeSerialnumber = probeSerialnumber.Trim();
                 }
 
 
