@@ -289,9 +289,10 @@ namespace ModelLibrary.Wrappers
 
                 // The query takes the newest lines in descending order and then reverses them, so
                 // the result holds the last nbOfLoggerLines lines in ascending time order.
-                // includeIntensiveMeasurement is not applied here.
+                // With includeIntensiveMeasurement false, intensive lines are left out.
                 tmp = eFDbContext.VoltLoglines
-                    .Where(pll => pll.ProbeId == MyVoltageSensorTag.VoltageSensorTagId)
+                    .Where(pll => pll.ProbeId == MyVoltageSensorTag.VoltageSensorTagId &&
+                        (includeIntensiveMeasurement || (int)pll.MeasurementTypes != (int)DataMeasurement.MeasurementTypeEnum.Intensive))
                     .OrderByDescending(q => q.ReceivedTime)
                     .Take(nbOfLoggerLines)
                     .AsNoTracking()
