@@ -440,6 +440,7 @@ namespace DatabaseLibrary.Repositories
 
 
                     edbc.SaveChanges();
+                    adminEmail.AdminEmailsId = adminEmailsToEdit.AdminEmailsId;
 
 
                 }
@@ -579,6 +580,7 @@ namespace DatabaseLibrary.Repositories
                     activityRecordToEdit.ReceivedTime = activityRecord.ReceivedTime;
                     activityRecordToEdit.UserName = activityRecord.UserName;
                     edbc.SaveChanges();
+                    activityRecord.ActivityRecordId = activityRecordToEdit.ActivityRecordId;
 
 
                 }
@@ -774,6 +776,7 @@ namespace DatabaseLibrary.Repositories
                     logonEventToEdit.LogonHandling = logEvnt.LogonHandling;
 
                     edbc.SaveChanges();
+                    logEvnt.LogonEventId = logonEventToEdit.LogonEventId;
 
 
                 }
