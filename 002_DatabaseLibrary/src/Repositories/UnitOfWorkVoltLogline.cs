@@ -140,8 +140,7 @@ namespace DatabaseLibrary.Repositories
         /// <summary>
         /// Returns null on success and the logged error text on failure. A line counts as already
         /// stored when ReceivedTime and ProbeId both match, and then it is updated in place instead
-        /// of inserted. The lookup runs once, before the loop, so every retry takes the same
-        /// insert-or-update branch.
+        /// of inserted. The lookup runs again on each retry.
         /// </summary>
         public string AddVolLogLine(VoltLogline volt1ChLogline, bool saveChgs)
         {
@@ -159,6 +158,9 @@ namespace DatabaseLibrary.Repositories
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (k > 0)
+                            existingVoltLogline = this.eFDbContext.VoltLoglines.Where(p => p.ReceivedTime == volt1ChLogline.ReceivedTime && p.ProbeId == volt1ChLogline.ProbeId).FirstOrDefault();
                         if (existingVoltLogline == null)
                         {
                             this.eFDbContext.VoltLoglines.Add(volt1ChLogline);
@@ -214,6 +216,8 @@ namespace DatabaseLibrary.Repositories
                             MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, Helper.System, serverLogString);
                             break;
                         }
+                        if (existingVoltLogline == null)
+                            this.eFDbContext.VoltLoglines.Remove(volt1ChLogline);
                     }
                 }
             }

@@ -1162,8 +1162,7 @@ namespace ModelLibrary.Wrappers
         {
             string errorInformation = null;
 
-            // The existence check runs once, before the retry loop. A retry that follows a failed
-            // insert still takes the insert branch.
+            // The existence check runs before the retry loop and again on each retry.
             CaLogline currentLogLine = eFDbContext.CaLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
 
             bool storeOk = false;
@@ -1175,6 +1174,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (i > 0)
+                            currentLogLine = eFDbContext.CaLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (currentLogLine == null)
                         {
                             // When saveChgs is false, the line is only staged and the later
@@ -1210,6 +1212,8 @@ namespace ModelLibrary.Wrappers
                     {
                         if ((e1.GetType() == typeof(System.Data.Entity.Core.UpdateException)) || (e1.GetType() == typeof(System.Data.Entity.Infrastructure.DbUpdateException)))
                         {
+                            if (currentLogLine == null)
+                                eFDbContext.CaLoglines.Remove((CaLogline)loggerline);
                             continue;
                         }
                         else  // Unknown exception. Stop now!

@@ -736,6 +736,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (tries > 0)
+                            storedLogObj = eFDbContext.ErLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (storedLogObj == null)
                         {
                             // When saveChgs is false the line is only added to the context. It is
@@ -770,6 +773,8 @@ namespace ModelLibrary.Wrappers
                             break; // will cause an wrong return
                         }
 
+                        if (storedLogObj == null)
+                            eFDbContext.ErLoglines.Remove((ErLogline)loggerline);
                         // Continue with the next try
                     }
                 }

@@ -813,6 +813,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (j > 0)
+                            exstLogLine = this.eFDbContext.GaLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (exstLogLine == null)
                         {
                             // When saveChgs is false, the line is only added to the context here
@@ -848,6 +851,8 @@ namespace ModelLibrary.Wrappers
                     {
                         if ((e.GetType() == typeof(System.Data.Entity.Core.UpdateException)) || (e.GetType() == typeof(System.Data.Entity.Infrastructure.DbUpdateException)))
                         {
+                            if (exstLogLine == null)
+                                this.eFDbContext.GaLoglines.Remove((GaLogline)loggerline);
                             continue;
                         }
                         else

@@ -1068,9 +1068,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
-                        // Whether to insert was decided once, before the loop. A retry does not
-                        // look again for a row that another writer may have inserted in the
-                        // meantime.
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (i > 0)
+                            addsomething = eFDbContext.IjLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (addsomething == null)
                         {
                             eFDbContext.IjLoglines.Add((IjLogline)loggerline);
@@ -1113,7 +1113,11 @@ namespace ModelLibrary.Wrappers
                             break;
                         }
                         else // MUST USE CONTINUE NOT BREAK IN A DIRECT LOOP!
+                        {
+                            if (addsomething == null)
+                                eFDbContext.IjLoglines.Remove((IjLogline)loggerline);
                             continue;
+                        }
                     }
                 }
             }

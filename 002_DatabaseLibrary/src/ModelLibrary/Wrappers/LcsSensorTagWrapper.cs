@@ -1117,8 +1117,11 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
-                        // pll is looked up once, before the loop. A line with the same ProbeId and
-                        // ReceivedTime is updated; any other line is added.
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (counter > 0)
+                            pll = eFDbContext.LcsLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
+                        // A line with the same ProbeId and ReceivedTime is updated; any other line
+                        // is added.
                         if (pll == null)
                         {
                             eFDbContext.LcsLoglines.Add((LcsLogline)loggerline);
@@ -1156,6 +1159,8 @@ namespace ModelLibrary.Wrappers
                         if (excep.GetType() == typeof(System.Data.Entity.Core.UpdateException) ||
                         excep.GetType() == typeof(System.Data.Entity.Infrastructure.DbUpdateException))
                         {   // ok, it is assumed to go fine in next shot.
+                            if (pll == null)
+                                eFDbContext.LcsLoglines.Remove((LcsLogline)loggerline);
                             continue;
                         }
                         else

@@ -1076,9 +1076,7 @@ namespace ModelLibrary.Wrappers
                     // unrounded incoming one and a duplicate would be added.
                     loggerline.ReceivedTime = Helper.RoundMilisecondsBeforeStoringInDb(loggerline.ReceivedTime);
                 }
-                // The lookup runs once, before the retry loop, so every attempt reuses the same
-                // result: a row inserted by another writer after this query is not seen on retry,
-                // and the add path is tried again.
+                // The lookup runs before the retry loop and again on each retry.
                 ProbeLogLine pll = repository.ProbeLogLines.Where(p => p.ProbeId == loggerline.ProbeId && p.ReceivedTime == loggerline.ReceivedTime).FirstOrDefault();
                 bool success = false;
                 int retries = 5;
@@ -1092,6 +1090,9 @@ namespace ModelLibrary.Wrappers
                     {
                         try
                         {
+                            // A retry looks the line up again, as another writer may have stored it.
+                            if (cnt > 0)
+                                pll = repository.ProbeLogLines.Where(p => p.ProbeId == loggerline.ProbeId && p.ReceivedTime == loggerline.ReceivedTime).FirstOrDefault();
 
                             if (pll == null)   // loggerline does not exist: so it is added. 
                             {
@@ -1150,6 +1151,8 @@ namespace ModelLibrary.Wrappers
                                 break;
 
                             }
+                            if (pll == null)
+                                repository.ProbeLogLines.Remove((ProbeLogLine)loggerline);
                         }
                     }  // end transaction
 

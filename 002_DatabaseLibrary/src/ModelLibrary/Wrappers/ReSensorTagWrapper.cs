@@ -813,6 +813,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (numberOfTries > 0)
+                            llOld = eFDbContext.ReLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (llOld == null)
                         {
                             eFDbContext.ReLoglines.Add((ReLogline)loggerline);
@@ -846,6 +849,8 @@ namespace ModelLibrary.Wrappers
                             MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.WARNING, Helper.System, tempS);
                             break;
                         }
+                        if (llOld == null)
+                            eFDbContext.ReLoglines.Remove((ReLogline)loggerline);
                         continue;
                     }
                 }

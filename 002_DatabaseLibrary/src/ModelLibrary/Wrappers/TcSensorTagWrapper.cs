@@ -622,6 +622,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (retry > 0)
+                            p = eFDbContext.TcLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (p == null)
                         {
                             eFDbContext.TcLoglines.Add((TcLogline)loggerline);
@@ -660,6 +663,8 @@ namespace ModelLibrary.Wrappers
                             MWebLogger.Log(DatabaseLibrary.Repositories.Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Warning, Helper.System, text);
                             break;
                         }
+                        if (p == null)
+                            eFDbContext.TcLoglines.Remove((TcLogline)loggerline);
                     }
                 }
             }

@@ -790,6 +790,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (index > 0)
+                            existingLogline = eFDbContext.TrLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (existingLogline == null)
                         {
                             // When saveChgs is false, the insert is only staged. It reaches the
@@ -822,7 +825,11 @@ namespace ModelLibrary.Wrappers
                     catch (Exception exc)
                     {
                         if (exc.GetType() == typeof(System.Data.Entity.Core.UpdateException) || exc.GetType() == typeof(DbUpdateException))
+                        {
+                            if (existingLogline == null)
+                                eFDbContext.TrLoglines.Remove((TrLogline)loggerline);
                             continue;
+                        }
                         var logMsg = "SERIOUS ERROR: COULD NOT STORE DATA: " + exc.ToString();
                         MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Info, Helper.System, logMsg);
                         break;

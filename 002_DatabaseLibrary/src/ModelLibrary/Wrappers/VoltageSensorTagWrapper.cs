@@ -1191,9 +1191,8 @@ namespace ModelLibrary.Wrappers
         public string AddOrUpdateLogLine(bool mightContainMilliSeconds, ILoggerline loggerline, bool saveChgs)
         {
             string exceptionMsg = null;
-            // The lookup for an existing line at the same ReceivedTime and ProbeId is made once,
-            // before the retry loop. A retry therefore keeps the original decision between insert
-            // and update, even if the row appears in the meantime.
+            // The lookup for an existing line at the same ReceivedTime and ProbeId is made before
+            // the retry loop and again on each retry.
             VoltLogline voltll = eFDbContext.VoltLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
             bool success = false;
             int retry = 5;
@@ -1207,6 +1206,9 @@ namespace ModelLibrary.Wrappers
                 {
                     try
                     {
+                        // A retry looks the line up again, as another writer may have stored it.
+                        if (i > 0)
+                            voltll = eFDbContext.VoltLoglines.Where(p => p.ReceivedTime == loggerline.ReceivedTime && p.ProbeId == loggerline.ProbeId).FirstOrDefault();
                         if (voltll == null) // No exsiting logLine at same time
                         {
                             eFDbContext.VoltLoglines.Add((VoltLogline)loggerline);
@@ -1236,10 +1238,11 @@ namespace ModelLibrary.Wrappers
                     catch (Exception ex)
                     {
                         // Only these two exact exception types are retried; subclasses such as
-                        // DbUpdateConcurrencyException fail at once. A retried insert adds the
-                        // same entity to the context again.
+                        // DbUpdateConcurrencyException fail at once.
                         if ((ex.GetType() == typeof(System.Data.Entity.Core.UpdateException) || ex.GetType() == typeof(System.Data.Entity.Infrastructure.DbUpdateException)))
                         {
+                            if (voltll == null)
+                                eFDbContext.VoltLoglines.Remove((VoltLogline)loggerline);
                             continue;
                         }
                         else
