@@ -163,7 +163,9 @@ namespace ProjectLibraries.Tests.Database
             var first = new EmailContent { Subject = "a" };
             repo.AddEmailContent(first);
             repo.AddEmailContent(new EmailContent { Subject = "b" });
-            repo.AddEmailContent(new EmailContent { EmailContentId = first.EmailContentId, Subject = "a2" });
+            var edited = new EmailContent { EmailContentId = first.EmailContentId, Subject = "a2" };
+            repo.AddEmailContent(edited);
+            Assert.Equal(first.EmailContentId, edited.EmailContentId);   // saving it again edits, not adds
 
             Assert.Equal("a2", repo.GetEmailContent(first.EmailContentId).Subject);
             repo.DelEmailContent(first.EmailContentId);

@@ -56,7 +56,7 @@ namespace ProjectLibraries.Tests.Database
             Assert.Equal("Error: Zone must have a name", repo.ValidateZone(new Zone { CustomerId = id }));
             Assert.Null(repo.ValidateZone(new Zone { CustomerId = id, Name = "Z1" }));
 
-            repo.AddZone(new Zone { CustomerId = id, Name = "Z1" });
+            Assert.NotEqual(0, repo.AddZone(new Zone { CustomerId = id, Name = "Z1" }).ZoneId);
 
             Assert.Equal("Error: Zone with that name is already defined", repo.ValidateZone(new Zone { CustomerId = id, Name = "Z1" }));
             Zone zone = repo.GetZone(null, id, "Z1");

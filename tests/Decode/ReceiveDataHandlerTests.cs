@@ -43,6 +43,8 @@ namespace ProjectLibraries.Tests.Decode
             Assert.Equal(ReceivingTypeOfData.AString, text.ReceivedTypeOfData);
             Assert.Equal("SETTIME 230507140309\n1", text.ReceivedString);
             Assert.Equal(new[] { "SETTIME", "230507140309", "1" }, text.SplitStr);
+            // A character of two UTF-8 bytes: the text holds the decoded characters only.
+            Assert.Equal("SETNAME Å", MasterlinkCommunicationUnitTest.TextBasedMsgReceivedFromML("SETNAME Å\x04", 1, null, null, "ML1").ReceivedString);
         }
     }
 }

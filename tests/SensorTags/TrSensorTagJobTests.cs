@@ -71,6 +71,8 @@ namespace ProjectLibraries.Tests.SensorTags
 
             var found = new TrSensorTagWrapper(db, repository, (TrSensorTag)null).FindOrAddSensor_And_UpdateCertificate(customer, "TR-1", null, null);
             Assert.Equal(added.TrSensorTagId, found.SensorTagId);
+            var padded = new TrSensorTagWrapper(db, repository, (TrSensorTag)null).FindOrAddSensor_And_UpdateCertificate(customer, " TR-1 ", null, null);
+            Assert.Equal(added.TrSensorTagId, padded.SensorTagId);
             Assert.Equal(1, db.TrSensorTags.Count());
         }
 
