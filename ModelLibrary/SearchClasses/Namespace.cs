@@ -1,4 +1,4 @@
-// Namespace imported by Repository.5.cs; none of the first commit's files uses a type of it, so it declares none.
+// Namespace imported by Repository.ProbeLogLinesAndStatistics.cs; none of the first commit's files uses a type of it, so it declares none.
 namespace ModelLibrary.SearchClasses
 {
 }

@@ -1,5 +1,6 @@
 // Stand-in for the raw-data REST service of the system (another program, not here) that Repository calls at
-// http://localhost:5000/api/v1/RawDataUpload/ (Repository.5.cs, Repository.6.cs and PutJson in Repository.7.cs).
+// http://localhost:5000/api/v1/RawDataUpload/ (Repository.ProbeLogLinesAndStatistics.cs,
+// Repository.UploadsPlotsAndEmails.cs and PutJson in Repository.AlarmsAndZones.cs).
 // It stores uploads in, and counts them from, the RawDataUploads table of the SQLite stand-in database
 // (stubs/Database), bound to 127.0.0.1:5000. Start: dotnet RawDataService.dll --db <database file>
 using System;
