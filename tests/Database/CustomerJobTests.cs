@@ -10,7 +10,7 @@ namespace ProjectLibraries.Tests.Database
 {
     /// <summary>
     /// Customers, their user links, positions and unit inventory, and the factories that
-    /// RegisterDBaccess hands out (issue 12, jobs 1, 3 and 11).
+    /// RegisterDBaccess hands out.
     /// </summary>
     [Collection("Database")]
     public class CustomerJobTests

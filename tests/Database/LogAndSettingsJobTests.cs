@@ -12,8 +12,7 @@ namespace ProjectLibraries.Tests.Database
 {
     /// <summary>
     /// The web log, log settings, activity records and logon events; the e-mail queue and admin
-    /// e-mail settings; the single-row system records, FTP services and raw handling results
-    /// (issue 12, jobs 8, 9 and 10).
+    /// e-mail settings; the single-row system records, FTP services and raw handling results.
     /// </summary>
     [Collection("Database")]
     public class LogAndSettingsJobTests

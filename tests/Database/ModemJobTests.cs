@@ -12,7 +12,7 @@ namespace ProjectLibraries.Tests.Database
 {
     /// <summary>
     /// MLinks and their e-mail reports, Ellanex modems and their status rows, and voltage sensor
-    /// tags with their logger lines (issue 12, jobs 4, 6 and 7).
+    /// tags with their logger lines.
     /// </summary>
     [Collection("Database")]
     public class ModemJobTests

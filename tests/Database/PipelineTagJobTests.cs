@@ -11,7 +11,7 @@ namespace ProjectLibraries.Tests.Database
 {
     /// <summary>
     /// Pipelines, tags, zones and probes in tags, and a probe's time plots, data logs, calculated
-    /// rows and log lines (issue 12, jobs 2 and 5).
+    /// rows and log lines.
     /// </summary>
     [Collection("Database")]
     public class PipelineTagJobTests

@@ -54,7 +54,6 @@ namespace ProjectLibraries.Tests.Masterlinks
                 return read(c);
         }
 
-        // Job 1
         [Fact]
         public void Provision_CreatesMasterlinkSocketAndPosition_UnderUnknownCustomerWhenNoneGiven()
         {
@@ -91,7 +90,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(0, Fresh(c => c.Masterlinks.Count()));
         }
 
-        // Job 2
         [Fact]
         public void NewIclModule_IsCreatedAndLinked_ThenReleasedWithSupporterHistory()
         {
@@ -228,7 +226,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(ConnectedModuletype.NoneRegistered, Fresh(c => c.Masterlinks.Find(w.MyMasterlink.MasterlinkId)).MyConnectedModuletype);
         }
 
-        // Job 3
         [Fact]
         public void Move_TakesLoggerAlong_ReleasesItsSensor_AndBillsMoveAndInstall()
         {
@@ -274,7 +271,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             });
         }
 
-        // Job 4
         [Fact]
         public void DeleteModem_RemovesMasterlinkWithModuleSocketPositionLogsAndHistory()
         {
@@ -332,7 +328,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(0, Fresh(c => c.Ellanexs.Count()));
         }
 
-        // Job 5
         [Fact]
         public void ModemStatusForAllCustomers_CountsModemsAndThoseActiveInTheLastDay()
         {
@@ -357,7 +352,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(new[] { a.CustomerId, 2, 1 }, new[] { row.CustomerId, row.NbOfModems, row.NbOfActiveModems });
         }
 
-        // Job 6
         [Fact]
         public void AddHistory_CreatesLatestEventOnce_ShortensTexts_AndStoresHistory()
         {
@@ -385,7 +379,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             });
         }
 
-        // Job 7
         [Fact]
         public async Task GetLogger_OpensTheWrapperOfEachModuleType_ReloadDiscards_UpdateSaves()
         {
@@ -416,7 +409,6 @@ namespace ProjectLibraries.Tests.Masterlinks
             Assert.Equal(30, Fresh(c => c.VoltageLoggers.Single().TimeShiftInMinutes));
         }
 
-        // Job 8
         [Fact]
         public void HandleProbe_AddsOrFindsTheCustomersProbe_AndSetsItsPosition()
         {
