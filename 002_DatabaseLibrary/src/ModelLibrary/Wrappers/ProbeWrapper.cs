@@ -1009,10 +1009,9 @@ namespace ModelLibrary.Wrappers
                                                (newCertificate.ProbeInitialThickness != myProbeCertificate.ProbeInitialThickness) ||
                                                (newCertificate.dataSource != myProbeCertificate.dataSource) ||
                                                (newCertificate.UserId != myProbeCertificate.UserId) ||
-                                               (newCertificate.DataSourceId != myProbeCertificate.DataSourceId))
-                                               ? true : false;
-                    bool isNewSource = (newCertificate.dataSource == DataSource.Database) ? true : false;
-                    bool newDateForCreation = (myProbeCertificate.DateForCreation == null) ? true : false;
+                                               (newCertificate.DataSourceId != myProbeCertificate.DataSourceId));
+                    bool isNewSource = newCertificate.dataSource == DataSource.Database;
+                    bool newDateForCreation = myProbeCertificate.DateForCreation == null;
                     if (!myProbeCertificate.FixedCertificateValues || alsoUpdateWhenFixedValues)
                     {
                         // A new certificate is stored when values differ and the source is not
