@@ -943,7 +943,7 @@ namespace ModelLibrary.Wrappers
             string logString = null;
             // Replaces the wrapper's shared eFDbContext field with a fresh context that has
             // auto-detect off, for speed. At the end the original context is put back.
-            var sharedContext = eFDbContext;
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
             eFDbContext.DisableAutoDetect();
             int counter = 0;
@@ -983,7 +983,7 @@ namespace ModelLibrary.Wrappers
                 MWebLogger.Log(Repository.UniqueInstance, DateTime.UtcNow, LogSeverity.Error, "DatabaseHandler: ", logString);
 
             eFDbContext.Dispose();
-            eFDbContext = sharedContext;
+            eFDbContext = previousContext;
 
             TimeSpan totTime = DateTime.UtcNow - dateTimeStart;
             // This reads element 0, so an empty list throws here, after the contexts have been

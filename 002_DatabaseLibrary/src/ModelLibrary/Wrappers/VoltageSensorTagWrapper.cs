@@ -1088,7 +1088,7 @@ namespace ModelLibrary.Wrappers
 
             // StoreAllDataOneByOne replaces the shared eFDbContext field with a fresh context and
             // puts the original shared context back at the end.
-            var sharedContext = eFDbContext;
+            var previousContext = eFDbContext;
             eFDbContext = new EFDbContext();
 
             // Auto-detect of changes is switched off so that each Add inside the loop stays cheap.
@@ -1136,7 +1136,7 @@ namespace ModelLibrary.Wrappers
             }
 
             eFDbContext.Dispose();
-            eFDbContext = sharedContext;
+            eFDbContext = previousContext;
 
             TimeSpan span = DateTime.UtcNow - dateTimeStart;
 
