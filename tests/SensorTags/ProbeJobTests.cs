@@ -57,6 +57,16 @@ namespace ProjectLibraries.Tests.SensorTags
             Assert.Equal(2.5, cert.ProbeArea);
             Assert.Equal(w.MyProbe.ProbeId, new ProbeWrapper(db, repository).FindOrAddSensor_And_UpdateCertificate(customer, "P-1", null, null).SensorTagId);
             Assert.Equal(1, db.Probes.Count());
+
+            // Found again with new sensor data and certificate: both are taken over.
+            new ProbeWrapper(db, repository).FindOrAddSensor_And_UpdateCertificate(customer, "P-1", new Probe { ProbeNB = 9 }, new ProbeCertificate { ProbeArea = 3.5, dataSource = DataSource.MLinkWebPage, DateForCreation = Now });
+            using (var readBack = new EFDbContext())
+            {
+                var probe = readBack.Probes.Single();
+                Assert.Equal(9, probe.ProbeNB);
+                Assert.Equal(3.5, readBack.ProbeCertificates.Find(probe.ProbeCertificateId).ProbeArea);
+                Assert.Equal(2, readBack.ProbeCertificates.Count());
+            }
         }
 
         [Fact]

@@ -372,6 +372,7 @@ namespace ModelLibrary.Wrappers
                     if (MyProbe.ProbeCertificateId != null)
                     {
                         myProbeCertificate = eFDbContext.ProbeCertificates.Find(MyProbe.ProbeCertificateId);
+                        UpdateCertificateAndSensorDataForExistingSensor(sensorTagObj, certificateObj);
                     }
                     else if (certificateObj is ProbeCertificate)
                     {
