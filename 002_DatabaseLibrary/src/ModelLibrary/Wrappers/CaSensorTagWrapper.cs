@@ -964,7 +964,7 @@ namespace ModelLibrary.Wrappers
                 eFDbContext.SaveChanges();
                 DeleteCalculatedDataEntryInDB();
 
-                eFDbContext.CaSensorTags.Remove(MyCaSensorTag);
+                eFDbContext.CaSensorTags.Remove(eFDbContext.CaSensorTags.Find(MyCaSensorTag.CaSensorTagId));
 
                 eFDbContext.SaveChanges();
                 // After a successful delete the wrapper holds no tag, so IsValid returns false and

@@ -537,7 +537,7 @@ namespace ModelLibrary.Wrappers
                 DeleteCalculatedDataEntryInDB();
 
                 // Delete the total incl the sensor itself
-                eFDbContext.ErSensorTags.Remove(MyErSensorTag);
+                eFDbContext.ErSensorTags.Remove(eFDbContext.ErSensorTags.Find(MyErSensorTag.ErSensorTagId));
                 eFDbContext.SaveChanges();
                 // Cleared only when the whole delete succeeds. On an exception the error is logged
                 // and the tag reference stays set.

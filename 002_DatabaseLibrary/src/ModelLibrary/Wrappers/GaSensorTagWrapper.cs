@@ -961,7 +961,7 @@ namespace ModelLibrary.Wrappers
 
                 this.DeleteCalculatedDataEntryInDB();
 
-                eFDbContext.GaSensorTags.Remove(this.MyGaSensorTag);
+                eFDbContext.GaSensorTags.Remove(eFDbContext.GaSensorTags.Find(this.MyGaSensorTag.GaSensorTagId));
                 eFDbContext.SaveChanges();
 
                 this.MyGaSensorTag = null;

@@ -859,7 +859,7 @@ namespace ModelLibrary.Wrappers
 
                 DeleteCalculatedDataEntryInDB();
 
-                eFDbContext.IjSensorTags.Remove(MyIjSensorTag);
+                eFDbContext.IjSensorTags.Remove(eFDbContext.IjSensorTags.Find(MyIjSensorTag.IjSensorTagId));
                 eFDbContext.SaveChanges();
                 // After a successful delete the wrapper holds no tag, so IsValid returns false.
                 MyIjSensorTag = null;

@@ -875,7 +875,7 @@ namespace ModelLibrary.Wrappers
 
                 DeleteCalculatedDataEntryInDB();
 
-                eFDbContext.LcsSensorTags.Remove(this.MyLcsSensorTag);
+                eFDbContext.LcsSensorTags.Remove(eFDbContext.LcsSensorTags.Find(this.MyLcsSensorTag.LcsSensorTagId));
                 eFDbContext.SaveChanges();
                 // After a successful delete the wrapper holds no tag, and IsValid returns false.
                 MyLcsSensorTag = null;

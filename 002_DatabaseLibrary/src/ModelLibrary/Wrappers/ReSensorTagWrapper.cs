@@ -472,7 +472,7 @@ namespace ModelLibrary.Wrappers
             eFDbContext.SaveChanges();
             // message to IoTHub - e.g. Azure -  that means: - send message with ,
             //               0 -  SensorTagType, 1 - typeOfData, 2)- sensorTag id, 3) computerName, 4) computerNumber (nbOfFilesThatHaveBeenReceived)
-            DataAndSensorBrokerMsg msgCont = new DataAndSensorBrokerMsg { MySensorTagType = SensorTagType.Ij, TypeOfData = TypeOfDataInBrokerMsg.SensorTagInformation, SensorTagId = MyReSensorTag.ReSensorTagId};
+            DataAndSensorBrokerMsg msgCont = new DataAndSensorBrokerMsg { MySensorTagType = MyReSensorTag.MySensorTagType, TypeOfData = TypeOfDataInBrokerMsg.SensorTagInformation, SensorTagId = MyReSensorTag.ReSensorTagId};
             // The raw data is dataAgregated in data acc file, and current data in the sensor tag must therefore be updated, not here, but in the remote server
             MyReSensorTag.MyProcessingState = SensorTagProcessingState.RawDataAgregated;
             eFDbContext.Modified(MyReSensorTag);
@@ -609,7 +609,7 @@ namespace ModelLibrary.Wrappers
                 eFDbContext.ReLoglines.RemoveRange(lcs);
                 eFDbContext.SaveChanges();
                 DeleteCalculatedDataEntryInDB();
-                eFDbContext.ReSensorTags.Remove(MyReSensorTag);
+                eFDbContext.ReSensorTags.Remove(eFDbContext.ReSensorTags.Find(MyReSensorTag.ReSensorTagId));
                 eFDbContext.SaveChanges();
                 // After a successful delete the wrapper holds no tag, so IsValid returns false and
                 // most members throw on use.

@@ -585,7 +585,7 @@ namespace ModelLibrary.Wrappers
                 // calculated data
                 DeleteCalculatedDataEntryInDB();
                 // sensorTag
-                eFDbContext.ScSensorTags.Remove(MyScSensorTag);
+                eFDbContext.ScSensorTags.Remove(eFDbContext.ScSensorTags.Find(MyScSensorTag.ScSensorTagId));
                 eFDbContext.SaveChanges();
                 MyScSensorTag = null;
             }

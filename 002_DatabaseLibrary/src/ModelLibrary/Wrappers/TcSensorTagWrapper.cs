@@ -784,7 +784,7 @@ namespace ModelLibrary.Wrappers
                 eFDbContext.SaveChanges();
                 DeleteCalculatedDataEntryInDB(); // delete calc data for TcSensortags
 
-                eFDbContext.TcSensorTags.Remove(MyTcSensorTag);
+                eFDbContext.TcSensorTags.Remove(eFDbContext.TcSensorTags.Find(MyTcSensorTag.TcSensorTagId));
                 eFDbContext.SaveChanges();
                 MyTcSensorTag = null;
             }

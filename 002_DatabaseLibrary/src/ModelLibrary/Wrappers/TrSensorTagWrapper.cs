@@ -924,7 +924,7 @@ namespace ModelLibrary.Wrappers
 
                 this.DeleteCalculatedDataEntryInDB();
                 // Finally, delete the sensor
-                eFDbContext.TrSensorTags.Remove(MyTrSensorTag);
+                eFDbContext.TrSensorTags.Remove(eFDbContext.TrSensorTags.Find(MyTrSensorTag.TrSensorTagId));
                 eFDbContext.SaveChanges();
                 // After a successful delete, the wrapper holds no tag, and IsValid returns false.
                 MyTrSensorTag = null;

@@ -1007,7 +1007,7 @@ namespace ModelLibrary.Wrappers
                 // Delete CalculatedDataForSensors
                 this.DeleteCalculatedDataEntryInDB();
 
-                eFDbContext.VoltageSensorTags.Remove(this.MyVoltageSensorTag);
+                eFDbContext.VoltageSensorTags.Remove(eFDbContext.VoltageSensorTags.Find(this.MyVoltageSensorTag.VoltageSensorTagId));
                 eFDbContext.SaveChanges();
                 // On success the wrapper no longer holds a tag, and IsValid returns false. If an
                 // exception occurs, it is only logged, and the tag may already be partly deleted.
