@@ -40,6 +40,7 @@ namespace ProjectLibraries.Tests.Database
 
             Assert.Equal("Error: Pipeline with that name is already defined", repo.ValidatePipeline(new Pipeline { CustomerId = id, Name = "P1" }));
             Pipeline stored = repo.GetPipeline(null, id, "P1");
+            Assert.Null(repo.ValidatePipeline(new Pipeline { PipelineId = stored.PipelineId, CustomerId = id, Name = "P1" }));
             Assert.Equal(12.5, repo.AddPipeline(new Pipeline { PipelineId = stored.PipelineId, CustomerId = id, Name = "P1", PipLength = 12.5 }).PipLength);
             using (var ctx = new EFDbContext())
                 Assert.Equal(12.5, repo.GetPipeline(ctx, stored.PipelineId).PipLength);
@@ -60,6 +61,7 @@ namespace ProjectLibraries.Tests.Database
 
             Assert.Equal("Error: Zone with that name is already defined", repo.ValidateZone(new Zone { CustomerId = id, Name = "Z1" }));
             Zone zone = repo.GetZone(null, id, "Z1");
+            Assert.Null(repo.ValidateZone(new Zone { ZoneId = zone.ZoneId, CustomerId = id, Name = "Z1" }));
             Assert.Equal("Z2", repo.AddZone(new Zone { ZoneId = zone.ZoneId, CustomerId = id, Name = "Z2" }).Name);
             Assert.Equal("Z2", repo.GetZone(null, zone.ZoneId).Name);
             Assert.Single(repo.GetAllZones(id));

@@ -449,7 +449,7 @@ namespace DatabaseLibrary.Repositories
                     return "Error: The name is too long (Exceed 70 characters)"; 
                 }
 
-                else if (GetPipeline(null,pipeline.CustomerId,pipeline.Name) != null){
+                else if (GetPipeline(null,pipeline.CustomerId,pipeline.Name) is Pipeline sameName && sameName.PipelineId != pipeline.PipelineId){
                     return "Error: Pipeline with that name is already defined";
                 }
             }
@@ -464,7 +464,7 @@ namespace DatabaseLibrary.Repositories
 
         /// <summary>
         /// Same rules as ValidatePipeline: a non-empty name of at most 70 characters, unique per
-        /// customer, with the same self-match effect on edits.
+        /// customer; a zone being edited does not clash with its own name.
         /// </summary>
         public string ValidateZone(Zone zone)
         {
@@ -490,7 +490,7 @@ namespace DatabaseLibrary.Repositories
                     return "Error: The zone is too long (Exceed 70 characters)";
                 }
 
-                else if (GetZone(null, zone.CustomerId, zone.Name) != null)
+                else if (GetZone(null, zone.CustomerId, zone.Name) is Zone sameName && sameName.ZoneId != zone.ZoneId)
                 {
                     return "Error: Zone with that name is already defined";
                 }
