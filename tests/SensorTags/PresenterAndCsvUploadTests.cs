@@ -48,6 +48,17 @@ namespace ProjectLibraries.Tests.SensorTags
             Assert.Equal(1.0, last45.Vcorr, 6);       // 0.1 lost in 36.5 days
             Assert.False(last45.IacIsValid);
         }
+
+        [Fact]
+        public void LinesSharingTheFirstOrLastTime_GiveFirstAndLastElementAndAverage()
+        {
+            var helper = new DataPresenterHelper();
+            helper.Set(new List<ProbeLogLine> { Line(0, 1.0), Line(0, 1.0), Line(5, 0.8), Line(5, 0.6) });
+
+            Assert.Equal(T0, helper.FirstDataLineElement.Date);
+            Assert.Equal(T0.AddDays(5), helper.LastDataLineElement.Date);
+            Assert.Equal(0.85, helper.GetAverageStartingFrom(10).Thickness, 9);
+        }
     }
 
     /// <summary>

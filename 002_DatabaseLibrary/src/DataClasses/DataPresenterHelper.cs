@@ -287,9 +287,8 @@ namespace DatabaseLibrary.DataClasses
             {
                 if (probeLogLines != null && probeLogLines.Count > 0)
                 {
-                    // The result of this query is discarded. It also throws if two lines share the
-                    // maximum time.
-                    probeLogLines.Where(p => p.ReceivedTime == probeLogLines.Max(q => q.ReceivedTime)).SingleOrDefault();
+                    // The result of this query is discarded; two lines may share the maximum time.
+                    probeLogLines.Where(p => p.ReceivedTime == probeLogLines.Max(q => q.ReceivedTime)).FirstOrDefault();
                     return new ProbeLogLinePresenter(probeLogLines.Last());
                 }
                 return null;
@@ -305,9 +304,8 @@ namespace DatabaseLibrary.DataClasses
             {
                 if (probeLogLines != null && probeLogLines.Count > 0)
                 {
-                    // The result is discarded here as well, and the query throws if two lines
-                    // share the minimum time.
-                    probeLogLines.Where(p => p.ReceivedTime == probeLogLines.Min(q => q.ReceivedTime)).SingleOrDefault();
+                    // The result is discarded here as well; two lines may share the minimum time.
+                    probeLogLines.Where(p => p.ReceivedTime == probeLogLines.Min(q => q.ReceivedTime)).FirstOrDefault();
                     return new ProbeLogLinePresenter(probeLogLines.First());
                 }
                 return null;
