@@ -96,6 +96,8 @@ namespace ProjectLibraries.Tests.Database
                 Assert.Empty(ctx.LcsSensorTags.ToList());
                 Assert.Empty(ctx.FtpServices.ToList());
                 Assert.NotNull(ctx.Custumers.Find(other));
+                // A failing lookup, here a bad include path, is not taken for "no rows".
+                Assert.ThrowsAny<Exception>(() => new GenericRepository<Customer>(ctx).GetAll(null, null, "NoSuchNavigation"));
             }
         }
 

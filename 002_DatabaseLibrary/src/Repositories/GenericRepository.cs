@@ -52,8 +52,8 @@ namespace DatabaseLibrary.Repositories
 			catch
 			{
 				// Any failure while building or running the query, including a bad include path,
-				// yields null instead of an empty list, so callers must check for null.
-				return null;
+				// reaches the caller, so a failure is never mistaken for no data.
+				throw;
 			}
 		}
 
