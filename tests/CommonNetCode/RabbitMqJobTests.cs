@@ -64,13 +64,16 @@ namespace ProjectLibraries.Tests.CommonNetCode
             string queue = NewQueue();
             var received = new TaskCompletionSource<byte[]>(TaskCreationOptions.RunContinuationsAsynchronously);
             var client = new RabbitMQReceiver();
-            // StartClient blocks for good (nothing in its class releases it), so it runs on a background thread.
-            var thread = new Thread(() => client.StartClient(queue, "start", "test", b => received.TrySetResult(b), out _)) { IsBackground = true };
+            string info = null;
+            // StartClient blocks until Dispose, so it runs on a background thread.
+            var thread = new Thread(() => client.StartClient(queue, "start", "test", b => received.TrySetResult(b), out info)) { IsBackground = true };
             thread.Start();
 
             Send(queue);
             Assert.Equal(Body, await received.Task.WaitAsync(TimeSpan.FromSeconds(20)));
             client.Dispose();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(20)));
+            Assert.Contains("STOP to listen", info);
             DeleteQueue(queue);
         }
     }

@@ -13,12 +13,14 @@ namespace CommonNetCode.RabbitMQ
     public class RabbitMQReceiver
     {
         /// <summary>
-        /// Only clears the retry flag, so a running listen loop ends after its current attempt
-        /// instead of reconnecting.
+        /// Clears the retry flag and releases the wait, so a running listen loop ends instead of
+        /// reconnecting and StartClient returns.
         /// </summary>
         public void Dispose()
         {
             runLoop = false;
+            if (mre != null)
+                mre.Set();
         }
 
         public delegate void HandleReceivedRawData(byte[] byteMsg);
@@ -36,8 +38,7 @@ namespace CommonNetCode.RabbitMQ
         }
 
         /// <summary>
-        /// Blocks the calling thread until the wait ends or a failure stops retries; info returns
-        /// the last status text.
+        /// Blocks the calling thread until Dispose ends the wait; info returns the last status text.
         /// </summary>
         public void StartClient(string queueName, string startInfoStringInSessionLog, string clientNameInSessionLog, HandleReceivedRawData handleReceivedRawData, out string info)
         {
@@ -87,8 +88,7 @@ namespace CommonNetCode.RabbitMQ
                             // callback runs, so a failing callback does not bring it back.
                             channel.BasicConsume(queue: queueName, autoAck: true, consumer: consumer);
 
-                            // Nothing in this class sets mre, so the wait ends only through code
-                            // elsewhere or an exception.
+                            // Dispose sets mre to end the wait.
                             mre.WaitOne(); // block here until mre is set
                             infoStatus = clientNameInSessionLog + ": warning: STOP to listen after Rabbit queue messages: ";
                         }
